@@ -1,0 +1,23 @@
+namespace Torrinia
+{
+    public partial class Cargo_Action
+    {
+        protected global::System.Web.UI.WebControls.MultiView multiview;
+
+        protected global::System.Web.UI.WebControls.View view;
+
+        protected global::System.Web.UI.WebControls.Panel pnlAviso;
+
+        protected global::System.Web.UI.WebControls.Label lblAviso;
+
+        protected global::System.Web.UI.WebControls.TextBox txtNomeCargo;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCargoAtivo;
+
+        protected global::System.Web.UI.WebControls.DropDownList dddPossuiSupervisor;
+
+        protected global::System.Web.UI.WebControls.TextBox txtDataCadastro;
+
+        protected global::System.Web.UI.WebControls.Button btnSalvar;
+    }
+}

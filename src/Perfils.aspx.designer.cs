@@ -1,0 +1,14 @@
+namespace Torrinia
+{
+    public partial class Perfils
+    {
+        protected global::System.Web.UI.WebControls.MultiView multiview;
+        protected global::System.Web.UI.WebControls.View view;
+        protected global::System.Web.UI.WebControls.TextBox txtPesquisar;
+        protected global::System.Web.UI.WebControls.Button btnPesquisar;
+        protected global::System.Web.UI.WebControls.Panel pnlAviso;
+        protected global::System.Web.UI.WebControls.Label lblAviso;
+        protected global::System.Web.UI.WebControls.GridView grdPerfils;
+        protected global::System.Web.UI.WebControls.Button btnIncluir;
+    }
+}

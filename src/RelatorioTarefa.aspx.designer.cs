@@ -1,0 +1,17 @@
+namespace Torrinia
+{
+    public partial class RelatorioTarefa
+    {
+        protected global::System.Web.UI.WebControls.MultiView multiview;
+        protected global::System.Web.UI.WebControls.View view;
+        protected global::System.Web.UI.WebControls.Panel pnlAviso;
+        protected global::System.Web.UI.WebControls.Label lblAviso;
+        protected global::System.Web.UI.WebControls.Panel pnlFUncionario;
+        protected global::System.Web.UI.WebControls.DropDownList ddlFuncionario;
+        protected global::System.Web.UI.WebControls.DropDownList ddlClientes;
+        protected global::System.Web.UI.WebControls.TextBox txtDataInicial;
+        protected global::System.Web.UI.WebControls.TextBox txtDataFinal;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblFinalizada;
+        protected global::System.Web.UI.WebControls.Button btnGerar;
+    }
+}

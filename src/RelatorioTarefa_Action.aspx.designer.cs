@@ -1,0 +1,17 @@
+namespace Torrinia
+{
+    public partial class RelatorioTarefa_Action
+    {
+        protected global::System.Web.UI.WebControls.MultiView multiview;
+        protected global::System.Web.UI.WebControls.View view;
+        protected global::System.Web.UI.WebControls.HiddenField hfDataInicial;
+        protected global::System.Web.UI.WebControls.HiddenField hfDataFinal;
+        protected global::System.Web.UI.WebControls.HiddenField hfCodEmpr;
+        protected global::System.Web.UI.WebControls.HiddenField hfCodFunc;
+        protected global::System.Web.UI.WebControls.HiddenField hfCodCli;
+        protected global::System.Web.UI.WebControls.HiddenField hfStatus;
+        protected global::System.Web.UI.WebControls.Panel pnlRelatorio;
+        protected global::System.Web.UI.WebControls.Literal ltlHtml;
+        protected global::System.Web.UI.WebControls.Button btnExportarExcel;
+    }
+}
