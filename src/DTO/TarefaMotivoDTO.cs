@@ -1,0 +1,10 @@
+namespace Torrinia.DTO
+{
+    public class TarefaMotivoDTO
+    {
+        public int CodTarefaMotivo { get; set; }
+        public int CodEmp { get; set; }
+        public string Descricao { get; set; }
+        public int Ativo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Torrinia.DTO
+{
+    public enum TypeDocumentEnum
+    {
+        Excel
+    }
+}
