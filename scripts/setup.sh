@@ -33,5 +33,5 @@ if [ $novo = 1 ] || [ "${1:-}" = "--reset-db" ]; then
     PGPASSWORD=torrinia psql -h 127.0.0.1 -U torrinia -d torrinia -v ON_ERROR_STOP=1 -q -f db/schema.sql -f db/seed.sql >/dev/null
 fi
 
-(cd src && [ -d node_modules ] || npm install --no-audit --no-fund --silent)
+(cd src && npm install --no-audit --no-fund --silent)
 dotnet build src/Torrinia.csproj -nologo -v q

@@ -15,7 +15,7 @@ nginx -p "$run" -c "$run/nginx.conf"
 
 # the site folder is the working directory: the Anexos and OrdemServico settings are relative to it
 cd src
-MONO_IOMAP=all nohup fastcgi-mono-server4 /socket=tcp:127.0.0.1:9000 /applications=/Torrinia:"$raiz/src" \
+nohup fastcgi-mono-server4 /socket=tcp:127.0.0.1:9000 /applications=/Torrinia:"$raiz/src" \
     > "$run/fastcgi.log" 2>&1 &
 echo $! > "$run/fastcgi.pid"
 

@@ -20,11 +20,11 @@ namespace Torrinia
             try
             {
                 codPerfil = Convert.ToInt32(Session["CodPerfil"]);
+                codEmpr = codPerfil == 1 ? 0 : Convert.ToInt32(Session["CodEmpr"].ToString());
 
                 if (!IsPostBack)
                 {
                     multiview.ActiveViewIndex = 0;
-                    codEmpr = Convert.ToInt32(Session["CodEmpr"].ToString());
                     CarregarDados();
                     if (codPerfil != 1) { btnIncluir.Visible = false; }
                 }

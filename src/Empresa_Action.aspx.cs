@@ -161,6 +161,7 @@ namespace Torrinia
             txtEmail.Text = empresaDTO.EmailEmpr;
             txtprecoPadraoKm.Text = empresaDTO.PrecoPadraoKm.ToString();
             txtDataCadastro.Text = empresaDTO.DtHrCadEmpr.ToString("dd/MM/yyyy");
+            ddlEmpresaAtivo.SelectedValue = empresaDTO.FlagAtivoEmpr.ToString();
             //Endereço
             txtLogradouro.Text = empresaDTO.LogrEndEmpr;
             txtCep.Text = empresaDTO.CEPEmpr;

@@ -195,7 +195,7 @@ namespace Torrinia
             lblQtdKm.Text = reembolsoDespesasDTO.QtdKm.ToString("n2");
             hfCodFunc.Value = reembolsoDespesasDTO.Funcionario.CodFunc.ToString();
 
-            if (ddlDespesa.SelectedItem.Text.Equals("KILOMETRAGEM"))
+            if (ddlDespesa.SelectedItem.Text.Equals("QUILOMETRAGEM"))
             {
                 EmpresaBLL empresaBLL = new EmpresaBLL();
                 EmpresaDTO empresaDTO = new EmpresaDTO();
@@ -252,7 +252,7 @@ namespace Torrinia
             {
                 if (!ddlDespesa.SelectedValue.Equals("0"))
                 {
-                    if (ddlDespesa.SelectedItem.Text.Equals("KILOMETRAGEM"))
+                    if (ddlDespesa.SelectedItem.Text.Equals("QUILOMETRAGEM"))
                     {
                         EmpresaBLL empresaBLL = new EmpresaBLL();
                         Utils utils = new Utils();
@@ -269,7 +269,7 @@ namespace Torrinia
                     {
                         txtValorDespesa.Enabled = true;
                         txtPrecoKilometragem.Text = "";
-                        txtPrecoKilometragem.Text = "";
+                        txtKilometragem.Text = "";
                         pnlKilometragem.Visible = false;
                     }
                 }
@@ -293,11 +293,13 @@ namespace Torrinia
 
                 if (fuArquivo.HasFile)
                 {
+                    try {
                     using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fuArquivo.FileContent))
                     {
                         if (!ExtensaoCorrespondeAoFormato(Path.GetExtension(fuArquivo.FileName), enviada.RawFormat))
                             throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
                     }
+                    } catch (Exception) { throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem."); }
                     fuArquivo.FileContent.Position = 0;
 
                     string dir = ConfigurationManager.AppSettings["Anexos"].ToString();
@@ -360,7 +362,7 @@ namespace Torrinia
             reembolsoDespesasDTO.DtHrCadReembolsoDespesa = Convert.ToDateTime(txtDataCadastro.Text);
             reembolsoDespesasDTO.CodEmpr = codEmpr;            
             reembolsoDespesasDTO.CodReembolso = Convert.ToInt32(hfCodReembolso.Value.Equals("") ? "0" : hfCodReembolso.Value);
-            reembolsoDespesasDTO.QtdKm = !String.IsNullOrEmpty(lblQtdKm.Text.Trim()) ? Convert.ToDouble(lblQtdKm.Text.Replace("R$", "").Trim()) : 0;
+            reembolsoDespesasDTO.QtdKm = !String.IsNullOrEmpty(txtKilometragem.Text.Trim()) ? Convert.ToDouble(txtKilometragem.Text.Replace("R$", "").Trim()) : 0;
             FuncionarioDTO funcionarioDTO = new FuncionarioDTO();
             funcionarioDTO.Usuario = new UsuarioDTO();
             funcionarioDTO.Usuario.CodUsu = Convert.ToInt32(Session["CodUsu"]);

@@ -73,7 +73,7 @@ namespace Torrinia
             ExportacaoDTO exportacaoDTO= new ExportacaoDTO();
             exportacaoDTO.Pagina = this.Page;
             exportacaoDTO.CharSet= "";
-            exportacaoDTO.TipoDocumento= TypeDocumentEnum.excel;
+            exportacaoDTO.TipoDocumento= TypeDocumentEnum.Excel;
             exportacaoDTO.Componente = pnlRelatorio;
             exportacaoDTO.NomeDocumento = "Relatório de Tarefas";
             Expotacoes expotacoes = new Expotacoes();

@@ -682,7 +682,7 @@ namespace Torrinia
             try
             {
                 string pasta = "";
-                pasta = url + DateTime.Now.Year.ToString() + "\\" + DateTime.Now.Month.ToString() + "\\" + DateTime.Now.Day.ToString() + "\\";
+                pasta = url + DateTime.Now.Year.ToString() + System.IO.Path.DirectorySeparatorChar + DateTime.Now.Month.ToString() + System.IO.Path.DirectorySeparatorChar + DateTime.Now.Day.ToString() + System.IO.Path.DirectorySeparatorChar;
 
                 if (!System.IO.Directory.Exists(pasta))
                     System.IO.Directory.CreateDirectory(pasta);

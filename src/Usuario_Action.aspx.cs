@@ -74,7 +74,7 @@ namespace Torrinia
             usuarioDTO.Perfil = perfilDTO;
             usuarioDTO.SenhaUsu = txtSenha.Text;
             usuarioDTO.DtInclusaoUsu = DateTime.Now;
-            usuarioDTO.CodEmpr = codEmpr;
+            usuarioDTO.CodEmpr = pnlCodEmpr.Visible ? Convert.ToInt32(ddlEmpresa.SelectedValue) : codEmpr;
             usuarioDTO.LogradouroIni = txtLogradouroInicial.Text;
             usuarioDTO.LatitudeLogIni = txtLatitudeIni.Text;
             usuarioDTO.LongitudeLogIni = txtLongitudeIni.Text;
@@ -211,7 +211,7 @@ namespace Torrinia
 
                 funcionarios = funcionarios.Where(telefone => telefone.CodFunc != codFunc &&
                     telefone.Tel1Func.Replace("(", "").Replace(")", "").Replace("-", "").Trim() ==
-                    txtCelular.Text.Replace("(", "").Replace(")", "").Replace("-", "").Trim()).ToList();
+                    txtCelular.Text.Replace("(", "").Replace(")", "").Replace("-", "").Replace(" ", "").Trim()).ToList();
 
                 if (funcionarios.Count > 0)
                 {

@@ -157,7 +157,6 @@ namespace Torrinia
             {
                 switch (codPerfil)
                 {
-                    case 2:
                         case 3:
                         funcionarioDTO.CodGestorFunc = Convert.ToInt32(Session["CodFunc"]);
                         break;

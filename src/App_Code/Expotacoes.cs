@@ -19,7 +19,7 @@ namespace Torrinia.App_Code
                 StringWriter stringWriter = new StringWriter(stringBuilder);
                 HtmlTextWriter htmlTextWriter = new HtmlTextWriter(stringWriter);
 
-                if (exportacaoDTO.Componente.GetType() == typeof(GridView))
+                if (exportacaoDTO.Componente is GridView)
                 {
                     GridView gridView = (GridView)exportacaoDTO.Componente;
                     gridView.RenderControl(htmlTextWriter);

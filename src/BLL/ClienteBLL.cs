@@ -21,5 +21,50 @@ namespace Torrinia.BLL
                    order by c.nreduzcli",
                 new { codEmpr = config.CodEmpr, codCli = config.CodCli });
         }
+
+        // the page never sets cliente.CodEmpr: the company is config.CodEmpr; a responsible employee 0 is none
+        public void InserirCliente(ClienteDTO cliente, ConfiguracaoDTO config)
+        {
+            cliente.CodEmpr = cliente.CodEmpr != 0 ? cliente.CodEmpr : config.CodEmpr;
+            cliente.CodCli = (int)ConexaoBanco.Escalar(config,
+                @"insert into cliente (codempr, codfunc, razaocli, nreduzcli, cgccpfcli, iecli, tel1cli, email, cep, logrend, numend,
+                                       complend, bairroend, cidadeend, coduf, latitudeend, longitudeend, flagativocli, dthrcadcli)
+                  values (@codEmpr, nullif(@codFunc, 0), @razaoCli, @nReduzCli, @cgcCpfCli, @ieCli, @tel1Cli, @email, @cep, @logrEnd, @numEnd,
+                          @complEnd, @bairroEnd, @cidadeEnd, @codUf, @latitudeEnd, @longitudeEnd, @flagAtivoCli, coalesce(@dtHrCadCli, now()))
+                  returning codcli",
+                Parametros(cliente));
+        }
+
+        // keeps the company and the registration date
+        public void AlterarCliente(ClienteDTO cliente, ConfiguracaoDTO config)
+        {
+            if (cliente.CodCli == 0)
+                cliente.CodCli = config.CodCli;
+            ConexaoBanco.Executar(config,
+                @"update cliente set codfunc = nullif(@codFunc, 0), razaocli = @razaoCli, nreduzcli = @nReduzCli, cgccpfcli = @cgcCpfCli,
+                         iecli = @ieCli, tel1cli = @tel1Cli, email = @email, cep = @cep, logrend = @logrEnd, numend = @numEnd,
+                         complend = @complEnd, bairroend = @bairroEnd, cidadeend = @cidadeEnd, coduf = @codUf,
+                         latitudeend = @latitudeEnd, longitudeend = @longitudeEnd, flagativocli = @flagAtivoCli
+                   where codcli = @codCli",
+                Parametros(cliente));
+        }
+
+        public void DeletarCliente(ClienteDTO cliente, ConfiguracaoDTO config)
+        {
+            ConexaoBanco.Executar(config, "delete from cliente where codcli = @codCli",
+                new { codCli = cliente.CodCli != 0 ? cliente.CodCli : config.CodCli });
+        }
+
+        private static object Parametros(ClienteDTO c)
+        {
+            return new
+            {
+                codCli = c.CodCli, codEmpr = c.CodEmpr, codFunc = c.Funcionario == null ? 0 : c.Funcionario.CodFunc,
+                razaoCli = c.RazaoCli, nReduzCli = c.NReduzCli, cgcCpfCli = c.CgcCpfCli, ieCli = c.IeCli, tel1Cli = c.Tel1Cli,
+                email = c.Email, cep = c.Cep, logrEnd = c.LogrEnd, numEnd = c.NumEnd, complEnd = c.ComplEnd, bairroEnd = c.BairroEnd,
+                cidadeEnd = c.CidadeEnd, codUf = c.CodUf, latitudeEnd = c.LatitudeEnd, longitudeEnd = c.LongitudeEnd,
+                flagAtivoCli = c.FlagAtivoCli, dtHrCadCli = c.DtHrCadCli
+            };
+        }
     }
 }

@@ -16,5 +16,34 @@ namespace Torrinia.BLL
                    order by nomedespesa",
                 new { codEmpr = filtro.CodEmpr, codTipoDespesa = filtro.CodTipoDespesa });
         }
+
+        public void InserirTipoDespesa(TipoDespesaDTO tipoDespesa, ConfiguracaoDTO config)
+        {
+            tipoDespesa.CodTipoDespesa = (int)ConexaoBanco.Escalar(config,
+                @"insert into tipodespesa (codempr, nomedespesa, flagativotipodespesa, dthrcadtipodespesa)
+                  values (@codEmpr, @nome, @flagAtivo, coalesce(@dtHrCad, now())) returning codtipodespesa",
+                new
+                {
+                    codEmpr = tipoDespesa.CodEmpr != 0 ? tipoDespesa.CodEmpr : config.CodEmpr,
+                    nome = tipoDespesa.NomeDespesa, flagAtivo = tipoDespesa.FlagAtivoTipoDespesa, dtHrCad = tipoDespesa.DtHrCadTipoDespesa
+                });
+        }
+
+        public void AtualizarDespesa(TipoDespesaDTO tipoDespesa, ConfiguracaoDTO config)
+        {
+            ConexaoBanco.Executar(config,
+                @"update tipodespesa set nomedespesa = @nome, flagativotipodespesa = @flagAtivo where codtipodespesa = @codTipoDespesa",
+                new
+                {
+                    codTipoDespesa = tipoDespesa.CodTipoDespesa != 0 ? tipoDespesa.CodTipoDespesa : config.CodTipoDespesa,
+                    nome = tipoDespesa.NomeDespesa, flagAtivo = tipoDespesa.FlagAtivoTipoDespesa
+                });
+        }
+
+        public void DeletarDespesa(TipoDespesaDTO tipoDespesa, ConfiguracaoDTO config)
+        {
+            ConexaoBanco.Executar(config, "delete from tipodespesa where codtipodespesa = @codTipoDespesa",
+                new { codTipoDespesa = tipoDespesa.CodTipoDespesa != 0 ? tipoDespesa.CodTipoDespesa : config.CodTipoDespesa });
+        }
     }
 }

@@ -8,5 +8,7 @@ namespace Torrinia.DTO
         public int CodUsu { get; set; }
         public int CodFunc { get; set; }
         public DateTime DtHrHistorico { get; set; }
+        public string Latitude { get; set; }
+        public string Longitude { get; set; }
     }
 }

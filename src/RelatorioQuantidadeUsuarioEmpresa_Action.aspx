@@ -1,0 +1,13 @@
+<%@ Page Title="Usuários por empresa" Language="C#" MasterPageFile="~/TorriniaMaster.Master" AutoEventWireup="true" CodeBehind="RelatorioQuantidadeUsuarioEmpresa_Action.aspx.cs" Inherits="Torrinia.RelatorioQuantidadeUsuarioEmpresa_Action" %>
+<asp:Content ContentPlaceHolderID="cphConteudoPrincipal" runat="server">
+    <asp:MultiView ID="multiview" runat="server">
+        <asp:View ID="view" runat="server">
+            <h1>Usuários por empresa</h1>
+            <asp:HiddenField ID="hfDataInicial" runat="server" />
+            <asp:HiddenField ID="hfDataFinal" runat="server" />
+            <asp:HiddenField ID="hfCodEmpr" runat="server" />
+            <asp:Panel ID="pnlRelatorio" runat="server"><asp:Literal ID="ltlHtml" runat="server" /></asp:Panel>
+            <asp:Button ID="btnExportarExcel" runat="server" Text="Exportar Excel" OnClick="btnExportarExcel_Click" />
+        </asp:View>
+    </asp:MultiView>
+</asp:Content>

@@ -1,0 +1,14 @@
+<%@ Page Title="Relatório de reembolsos" Language="C#" MasterPageFile="~/TorriniaMaster.Master" AutoEventWireup="true" CodeBehind="RelatorioReembolso_Action.aspx.cs" Inherits="Torrinia.RelatorioReembolso_Action" %>
+<asp:Content ContentPlaceHolderID="cphConteudoPrincipal" runat="server">
+    <asp:MultiView ID="multiview" runat="server">
+        <asp:View ID="view" runat="server">
+            <h1>Relatório de reembolsos</h1>
+            <asp:HiddenField ID="hfDataInicial" runat="server" />
+            <asp:HiddenField ID="hfDataFinal" runat="server" />
+            <asp:HiddenField ID="hfCodEmpr" runat="server" />
+            <asp:HiddenField ID="hfCodFunc" runat="server" />
+            <asp:Panel ID="pnlRelatorio" runat="server"><asp:Literal ID="ltlHtml" runat="server" /></asp:Panel>
+            <asp:Button ID="btnExportarExcel" runat="server" Text="Exportar Excel" OnClick="btnExportarExcel_Click" />
+        </asp:View>
+    </asp:MultiView>
+</asp:Content>

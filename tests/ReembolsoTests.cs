@@ -1,0 +1,176 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Torrinia.Tests
+{
+    public class ReembolsoTests
+    {
+        /// <summary>A new company (price per km 1,50) with the expense types QUILOMETRAGEM and ALIMENTACAO.</summary>
+        public static (string empr, string km, string alimentacao) CriarEmpresa()
+        {
+            string empr = Banco.Consultar("insert into empresa (razaoempr, nreduzempr, precopadraokm) values ('EMPRESA REEMBOLSO', 'REEMBOLSO', 1.5) returning codempr");
+            string km = Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({empr}, 'QUILOMETRAGEM') returning codtipodespesa");
+            return (empr, km, Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({empr}, 'ALIMENTACAO') returning codtipodespesa"));
+        }
+
+        public static string CodFunc(string login) =>
+            Banco.Consultar($"select f.codfunc from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{login}'");
+
+        public static string CriarDespesa(string empr, string codFunc, string tipo, string observacao, string valor = "10", string km = "0", string data = "2025-03-10") =>
+            Banco.Consultar($@"insert into reembolsodespesa (codempr, codfunc, coddespesa, valordespesa, qtdkm, dthrcadreembolsodespesa, observacao)
+                values ({empr}, {codFunc}, {tipo}, {valor}, {km}, '{data}', '{observacao}') returning codreembolsodespesa");
+
+        private static Navegador Clicar(Navegador navegador, string texto, string botao)
+        {
+            string linha = Regex.Matches(navegador.Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(texto)).Value;
+            string nome = WebUtility.HtmlDecode(Regex.Match(linha, "name=\"([^\"]*\\$" + botao + ")\"").Groups[1].Value);
+            return navegador.Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
+        }
+
+        private static string Aviso(Navegador navegador) => navegador.Valor("lblAviso");
+
+        [Fact]
+        public void OperadorVeAsSuasDespesasEGerenteAsDaEquipe()
+        {
+            var (empr, _, alimentacao) = CriarEmpresa();
+            string gerente = LoginTests.CriarUsuario(2, empr), operador = LoginTests.CriarUsuario(4, empr), outro = LoginTests.CriarUsuario(4, empr);
+            Banco.Consultar($"update funcionario set codgestorfunc = {CodFunc(gerente)} where codfunc = {CodFunc(operador)}");
+            CriarDespesa(empr, CodFunc(gerente), alimentacao, "DO GERENTE");
+            CriarDespesa(empr, CodFunc(operador), alimentacao, "DO OPERADOR");
+            CriarDespesa(empr, CodFunc(outro), alimentacao, "DE OUTRO");
+
+            string html = new Navegador().Entrar(gerente, "senha123").Abrir("Reembolso.aspx").Html;
+            Assert.Contains("DO GERENTE", html);
+            Assert.Contains("DO OPERADOR", html);
+            Assert.DoesNotContain("DE OUTRO", html);
+
+            html = new Navegador().Entrar(operador, "senha123").Abrir("Reembolso.aspx").Html;
+            Assert.Contains("DO OPERADOR", html);
+            Assert.DoesNotContain("DO GERENTE", html);
+        }
+
+        [Fact]
+        public void ListaPesquisaPaginaExcluiEAbreAEdicao()
+        {
+            var (empr, km, alimentacao) = CriarEmpresa();
+            string login = LoginTests.CriarUsuario(4, empr), codFunc = CodFunc(login);
+            for (int i = 1; i <= 10; i++)
+                CriarDespesa(empr, codFunc, alimentacao, "OBS" + i.ToString("00"));
+            string id = CriarDespesa(empr, codFunc, km, "OBS11", "184.5", "123.5");
+            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso.aspx");
+            Assert.Contains(">OBS11<", navegador.Html);
+            Assert.DoesNotContain(">OBS01<", navegador.Html);
+
+            navegador.Enviar(new() { { "__EVENTARGUMENT", "Page$2" } }, eventTarget: "ctl00$cphConteudoPrincipal$grdReembolsos");
+            Assert.Contains(">OBS01<", navegador.Html);
+            Assert.DoesNotContain(">OBS02<", navegador.Html);
+
+            navegador.Abrir("Reembolso.aspx").Enviar(new() { { "txtPesquisar", "123.5" } }, "btnPesquisar");
+            Assert.Contains(">OBS11<", navegador.Html);
+            Assert.Contains(">QUILOMETRAGEM<", navegador.Html);
+            Assert.DoesNotContain(">OBS02<", navegador.Html);
+            navegador.Enviar(new() { { "txtPesquisar", "obs05" } }, "btnPesquisar");
+            Assert.Single(Regex.Matches(navegador.Html, ">OBS\\d\\d<"));
+
+            Clicar(navegador.Abrir("Reembolso.aspx"), ">OBS05<", "imgDeletar");
+            Assert.DoesNotContain(">OBS05<", navegador.Html);
+            Assert.Equal("0", Banco.Consultar($"select count(*) from reembolsodespesa where codempr = {empr} and observacao = 'OBS05'"));
+
+            Clicar(navegador, ">OBS11<", "btnAlterar");
+            Assert.Equal("/Torrinia/Reembolso_Action.aspx?id=" + id, navegador.Redirecionamento);
+        }
+
+        [Fact]
+        public void CriaDespesaDeQuilometragemEMarcaComoPaga()
+        {
+            var (empr, km, _) = CriarEmpresa();
+            string login = LoginTests.CriarUsuario(4, empr);
+            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx");
+            navegador.Enviar(new() { { "ddlDespesa", km } }, eventTarget: "ddlDespesa");
+            Assert.Equal("1,50", navegador.Valor("txtPrecoKilometragem"));
+            navegador.Enviar(new() { { "txtKilometragem", "10" } }, eventTarget: "txtKilometragem");
+            Assert.Equal("15,00", navegador.Valor("txtValorDespesa"));
+            navegador.Enviar(new() { { "txtDataCadastro", "10/03/2025" }, { "txtObservacaoDespesa", "VISITA" }, { "ddlDespesaAtivo", "1" } }, "btnSalvar");
+            Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
+            string id = Banco.Consultar($"select codreembolsodespesa from reembolsodespesa where codempr = {empr}");
+            Assert.Equal($"{CodFunc(login)}|15|10|2025-03-10 00:00:00|VISITA|1|0",
+                Banco.Consultar($"select codfunc, valordespesa, qtdkm, dthrcadreembolsodespesa, observacao, flagautorizado, pago from reembolsodespesa where codreembolsodespesa = {id}"));
+
+            navegador.Abrir("Reembolso_Action.aspx?id=" + id);
+            Assert.Equal("10,00", navegador.Valor("txtKilometragem"));
+            Assert.Equal("VISITA", navegador.Valor("txtObservacaoDespesa"));
+            navegador.Enviar(new() { { "cmbPago", "1" } }, eventTarget: "cmbPago");
+            string dataPago = navegador.Valor("lblDataPago");
+            navegador.Enviar(new() { { "txtObservacaoDespesa", "VISITA PAGA" } }, "btnSalvar");
+            Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
+            Assert.Equal($"1|VISITA PAGA|{dataPago} - Despesa Paga. Autorizada por FUNCIONARIO {login}",
+                Banco.Consultar($"select pago, observacao, logacoes from reembolsodespesa where codreembolsodespesa = {id}"));
+        }
+
+        [Fact]
+        public void SegundaQuilometragemNoMesmoDiaERecusada()
+        {
+            var (empr, km, alimentacao) = CriarEmpresa();
+            string login = LoginTests.CriarUsuario(4, empr);
+            CriarDespesa(empr, CodFunc(login), km, "PRIMEIRA", "15", "10");
+            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx");
+            navegador.Enviar(new() { { "ddlDespesa", km } }, eventTarget: "ddlDespesa");
+            navegador.Enviar(new() { { "txtKilometragem", "5" }, { "txtDataCadastro", "10/03/2025" } }, "btnSalvar");
+            Assert.Null(navegador.Redirecionamento);
+            Assert.Equal("Já existe uma despesa de quilometragem para esse dia. Data: 10/03/2025", Aviso(navegador));
+
+            navegador.Abrir("Reembolso_Action.aspx").Enviar(new() { { "ddlDespesa", alimentacao } }, eventTarget: "ddlDespesa");
+            navegador.Enviar(new() { { "txtValorDespesa", "30,00" }, { "txtDataCadastro", "10/03/2025" } }, "btnSalvar");
+            Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
+            Assert.Equal("2", Banco.Consultar($"select count(*) from reembolsodespesa where codempr = {empr}"));
+        }
+
+        [Fact]
+        public void TecnicoNaoAlteraPagoNemAutorizado()
+        {
+            var (empr, _, alimentacao) = CriarEmpresa();
+            string login = LoginTests.CriarUsuario(5, empr);
+            string id = CriarDespesa(empr, CodFunc(login), alimentacao, "DO TECNICO");
+            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
+            Assert.Matches("<select[^>]*cmbPago\"[^>]*disabled=\"disabled\"", navegador.Html);
+            Assert.Matches("<select[^>]*ddlDespesaAtivo\"[^>]*disabled=\"disabled\"", navegador.Html);
+            navegador.Enviar(new() { { "txtValorDespesa", "11,00" } }, "btnSalvar");
+            Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
+            Assert.Equal("11|0|0", Banco.Consultar($"select valordespesa, flagautorizado, pago from reembolsodespesa where codreembolsodespesa = {id}"));
+        }
+
+        private static Navegador AbrirDespesaComAnexo(string nomeArquivo, byte[] conteudo, out string id)
+        {
+            var (empr, _, alimentacao) = CriarEmpresa();
+            string login = LoginTests.CriarUsuario(4, empr);
+            id = CriarDespesa(empr, CodFunc(login), alimentacao, "COM ANEXO");
+            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
+            navegador.Arquivos["fuArquivo"] = (nomeArquivo, conteudo);
+            return navegador.Enviar(new(), "btnInserirAnexo");
+        }
+
+        [Fact]
+        public async Task ImagemAnexadaEMostradaAoAbrirDeNovo()
+        {
+            byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "../../../../src/Imagens/blank.png"));
+            var navegador = AbrirDespesaComAnexo("foto.png", png, out string id);
+            Assert.Null(Aviso(navegador));
+            string arquivo = Banco.Consultar($"select nomedocumento from anexotarefa where codreembolso = {id}");
+            Assert.Matches("^IMG\\d{14}\\.png$", arquivo);
+
+            navegador.Abrir("Reembolso_Action.aspx?id=" + id);
+            Assert.Contains("<img src=\"/Torrinia/Anexos/" + arquivo + "\"", navegador.Html);
+            navegador.Abrir("Anexos/" + arquivo);
+            Assert.Equal(png, await navegador.Resposta.Content.ReadAsByteArrayAsync());
+        }
+
+        [Fact]
+        public void ArquivoQueNaoEImagemERecusado()
+        {
+            var navegador = AbrirDespesaComAnexo("nota.txt", System.Text.Encoding.UTF8.GetBytes("isto não é uma imagem"), out string id);
+            Assert.Equal("Formato de arquivo não permitido. Envie uma imagem.", Aviso(navegador));
+            Assert.Equal("0", Banco.Consultar($"select count(*) from anexotarefa where codreembolso = {id}"));
+        }
+    }
+}
