@@ -25,7 +25,7 @@ namespace Torrinia.Tests
             Assert.Contains(">INDUSTRIA<", navegador.Html);
             Assert.DoesNotContain("DE OUTRA EMPRESA", navegador.Html);
 
-            ClicarNaLinha(navegador, ">ATACADO<", "imgDeletar");
+            navegador.ClicarNaLinha(">ATACADO<", "imgDeletar");
             Assert.DoesNotContain(">ATACADO<", navegador.Html);
             Assert.Equal("INDUSTRIA", Banco.Consultar($"select string_agg(nometipocliente, ',') from tipocliente where codempr = {codEmpr}"));
         }
@@ -35,7 +35,7 @@ namespace Torrinia.Tests
         {
             var navegador = EntrarEmNovaEmpresa(5, out string codEmpr);
             Banco.Consultar($"insert into tipocliente (codempr, nometipocliente) values ({codEmpr}, 'VAREJO')");
-            ClicarNaLinha(navegador.Abrir("TiposClientes.aspx"), ">VAREJO<", "imgDeletar");
+            navegador.Abrir("TiposClientes.aspx").ClicarNaLinha(">VAREJO<", "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from tipocliente where codempr = {codEmpr}"));
         }
@@ -64,7 +64,7 @@ namespace Torrinia.Tests
             Assert.Contains(">ESTACIONAMENTO<", navegador.Html);
             Assert.DoesNotContain(">ALIMENTACAO<", navegador.Html);
 
-            ClicarNaLinha(navegador.Abrir("Despesas.aspx"), ">ESTACIONAMENTO<", "imgDeletar");
+            navegador.Abrir("Despesas.aspx").ClicarNaLinha(">ESTACIONAMENTO<", "imgDeletar");
             Assert.DoesNotContain(">ESTACIONAMENTO<", navegador.Html);
             Assert.Equal("ALIMENTACAO", Banco.Consultar($"select string_agg(nomedespesa, ',') from tipodespesa where codempr = {codEmpr}"));
         }
@@ -74,7 +74,7 @@ namespace Torrinia.Tests
         {
             var navegador = EntrarEmNovaEmpresa(2, out string codEmpr);
             string codTipo = Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({codEmpr}, 'QUILOMETRAGEM') returning codtipodespesa");
-            ClicarNaLinha(navegador.Abrir("Despesas.aspx"), ">QUILOMETRAGEM<", "imgDeletar");
+            navegador.Abrir("Despesas.aspx").ClicarNaLinha(">QUILOMETRAGEM<", "imgDeletar");
             Assert.Contains("Não é permitido excluir este tipo de despesa.", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from tipodespesa where codtipodespesa = {codTipo}"));
 
@@ -88,7 +88,7 @@ namespace Torrinia.Tests
         {
             var navegador = EntrarEmNovaEmpresa(5, out string codEmpr);
             Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({codEmpr}, 'PEDAGIO')");
-            ClicarNaLinha(navegador.Abrir("Despesas.aspx"), ">PEDAGIO<", "imgDeletar");
+            navegador.Abrir("Despesas.aspx").ClicarNaLinha(">PEDAGIO<", "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from tipodespesa where codempr = {codEmpr}"));
         }

@@ -20,7 +20,7 @@ namespace Torrinia.Tests
             Assert.DoesNotContain("<td>ADMINISTRADOR</td>", navegador.Html);
             navegador.Enviar(new() { { "txtPesquisar", "vendedor" } }, "btnPesquisar");
             Assert.DoesNotContain("GERENTE", navegador.Html);
-            EmpresaTests.Clicar(navegador, nome, "btnAlterar");
+            navegador.ClicarNaLinha(nome, "btnAlterar");
             Assert.EndsWith("/Cargo_Action.aspx?id=" + codCargo, navegador.Redirecionamento);
 
             navegador.Abrir("Cargo_Action.aspx?id=" + codCargo);
@@ -31,7 +31,7 @@ namespace Torrinia.Tests
             Assert.Equal($"TECNICO {marca}|0|0", Banco.Consultar($"select concat_ws('|', nomecargo, cargoativo, possuisupervisor) from cargo where codcargo = {codCargo}"));
 
             navegador.Abrir("Cargo.aspx");
-            EmpresaTests.Clicar(navegador, "TECNICO " + marca, "imgDeletar");
+            navegador.ClicarNaLinha("TECNICO " + marca, "imgDeletar");
             Assert.Equal("0", Banco.Consultar($"select count(*) from cargo where codcargo = {codCargo}"));
             Assert.DoesNotContain("TECNICO " + marca, navegador.Html);
         }
@@ -42,7 +42,7 @@ namespace Torrinia.Tests
             string marca = EmpresaTests.Marca(), cod = EmpresaTests.CriarEmpresa(marca);
             Banco.Consultar($"insert into cargo (codempr, nomecargo) values ({cod}, 'CARGO {marca}')");
             var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(5, cod), "senha123");
-            EmpresaTests.Clicar(navegador.Abrir("Cargo.aspx"), "CARGO " + marca, "imgDeletar");
+            navegador.Abrir("Cargo.aspx").ClicarNaLinha("CARGO " + marca, "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from cargo where nomecargo = 'CARGO {marca}'"));
         }

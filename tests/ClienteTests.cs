@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,16 +8,8 @@ namespace Torrinia.Tests
         /// <summary>A new company (its rows alone on the pages) and a browser logged in there with a user of the given profile.</summary>
         public static Navegador EntrarEmNovaEmpresa(int codPerfil, out string codEmpr)
         {
-            codEmpr = Banco.Consultar("insert into empresa (razaoempr, nreduzempr) values ('EMPRESA DE TESTE', 'TESTE') returning codempr");
+            codEmpr = Banco.CriarEmpresa("EMPRESA DE TESTE", "TESTE");
             return new Navegador().Entrar(LoginTests.CriarUsuario(codPerfil, codEmpr), "senha123");
-        }
-
-        /// <summary>Clicks the image button of the grid row that shows the text.</summary>
-        public static Navegador ClicarNaLinha(Navegador navegador, string texto, string botao)
-        {
-            string linha = Regex.Matches(navegador.Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(texto)).Value;
-            string nome = WebUtility.HtmlDecode(Regex.Match(linha, "name=\"([^\"]*\\$" + botao + ")\"").Groups[1].Value);
-            return navegador.Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
         }
 
         private static void CriarClientes(string codEmpr, int quantidade)
@@ -51,10 +42,10 @@ namespace Torrinia.Tests
             }
 
             string codCli = Banco.Consultar($"select codcli from cliente where codempr = {codEmpr} and nreduzcli = 'CLI 08'");
-            ClicarNaLinha(navegador.Abrir("Clientes.aspx"), ">CLI 08<", "btnAlterar");
+            navegador.Abrir("Clientes.aspx").ClicarNaLinha(">CLI 08<", "btnAlterar");
             Assert.Equal("/Torrinia/Cliente_Action.aspx?id=" + codCli, navegador.Redirecionamento);
 
-            ClicarNaLinha(navegador.Abrir("Clientes.aspx"), ">CLI 08<", "imgDeletar");
+            navegador.Abrir("Clientes.aspx").ClicarNaLinha(">CLI 08<", "imgDeletar");
             Assert.DoesNotContain(">CLI 08<", navegador.Html);
             Assert.Equal("0", Banco.Consultar($"select count(*) from cliente where codcli = {codCli}"));
         }
@@ -64,7 +55,7 @@ namespace Torrinia.Tests
         {
             var navegador = EntrarEmNovaEmpresa(5, out string codEmpr);
             CriarClientes(codEmpr, 1);
-            ClicarNaLinha(navegador.Abrir("Clientes.aspx"), ">CLI 01<", "imgDeletar");
+            navegador.Abrir("Clientes.aspx").ClicarNaLinha(">CLI 01<", "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from cliente where codempr = {codEmpr}"));
         }
@@ -74,11 +65,7 @@ namespace Torrinia.Tests
         {
             var navegador = EntrarEmNovaEmpresa(2, out string codEmpr);
             CriarClientes(codEmpr, 2);
-            navegador.Abrir("Clientes.aspx").Enviar(new(), "btnExportarExcel");
-
-            Assert.Equal("application/ms-excel", navegador.Resposta.Content.Headers.ContentType.MediaType);
-            string disposicao = navegador.Resposta.Content.Headers.GetValues("Content-Disposition").Single();
-            Assert.Equal("attachment;filename=Relação de Clientes.xls", System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Latin1.GetBytes(disposicao)));
+            RelatorioTests.Exportar(navegador.Abrir("Clientes.aspx"), "Relação de Clientes.xls");
             Assert.Contains(">CLI 01<", navegador.Html);
             Assert.Contains(">CLI 02<", navegador.Html);
             Assert.DoesNotContain("<form", navegador.Html);

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Torrinia.Tests
@@ -7,18 +6,9 @@ namespace Torrinia.Tests
     {
         public static string Marca() => "T" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
 
-        /// <summary>A company made straight in the database; returns its code.</summary>
-        public static string CriarEmpresa(string nome, string smtp = "'127.0.0.1', 2525") =>
-            Banco.Consultar($"insert into empresa (razaoempr, nreduzempr, qtdusers, servidorsmtp, porta) values ('{nome} LTDA', '{nome}', 5, {smtp}) returning codempr");
-
-        /// <summary>Clicks the image button with the given ID in the grid row that shows the text.</summary>
-        public static Navegador Clicar(Navegador navegador, string texto, string botao)
-        {
-            Match linha = Regex.Match(navegador.Html, "<tr>(?:(?!</tr>).)*?" + texto + "(?:(?!</tr>).)*?name=\"([^\"]*\\$" + botao + ")\"", RegexOptions.Singleline);
-            Assert.True(linha.Success, texto + " não está na lista");
-            string nome = linha.Groups[1].Value;
-            return navegador.Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
-        }
+        /// <summary>A company made straight in the database (5 users, e-mail through 127.0.0.1 at the port); returns its code.</summary>
+        public static string CriarEmpresa(string nome, string porta = "2525") =>
+            Banco.CriarEmpresa(nome + " LTDA", nome, ("qtdusers", "5"), ("servidorsmtp", "'127.0.0.1'"), ("porta", porta));
 
         [Fact]
         public void AdministradorPesquisaPaginaAlteraEExcluiEmpresas()
@@ -36,12 +26,12 @@ namespace Torrinia.Tests
             Assert.Contains("<td>" + marca + "11</td>", navegador.Html);
             Assert.DoesNotContain("<td>" + marca + "10</td>", navegador.Html);
 
-            Clicar(navegador, marca + "11", "imgDeletar");
+            navegador.ClicarNaLinha(marca + "11", "imgDeletar");
             Assert.Equal("0", Banco.Consultar($"select count(*) from empresa where nreduzempr = '{marca}11'"));
 
             string cod = Banco.Consultar($"select codempr from empresa where nreduzempr = '{marca}01'");
             navegador.Abrir("Empresa.aspx").Enviar(new() { { "txtPesquisar", marca + "01" } }, "btnPesquisar");
-            Clicar(navegador, marca + "01", "btnAlterar");
+            navegador.ClicarNaLinha(marca + "01", "btnAlterar");
             Assert.Equal("Empresa_Action.aspx?id=" + cod, navegador.Redirecionamento.Substring(navegador.Redirecionamento.LastIndexOf('/') + 1));
             Banco.Consultar($"delete from empresa where nreduzempr like '{marca}%'");
         }
@@ -55,7 +45,7 @@ namespace Torrinia.Tests
             Assert.Contains("<td>" + marca + "</td>", navegador.Html);
             Assert.DoesNotContain("<td>TORRINIA</td>", navegador.Html);
 
-            Clicar(navegador, marca, "imgDeletar");
+            navegador.ClicarNaLinha(marca, "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from empresa where codempr = {cod}"));
         }
@@ -130,7 +120,7 @@ namespace Torrinia.Tests
         [Fact]
         public void TestarEmailMostraOErroDoServidor()
         {
-            string cod = CriarEmpresa(Marca(), "'127.0.0.1', 1");
+            string cod = CriarEmpresa(Marca(), "1");
             var navegador = new Navegador().Entrar();
             navegador.Abrir("Empresa_Action.aspx?id=" + cod).Enviar(new(), "btnTesteEmail");
             string aviso = navegador.Valor("lblAviso");

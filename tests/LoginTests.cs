@@ -70,7 +70,7 @@ namespace Torrinia.Tests
         [Fact]
         public void TrocarDeEmpresaGuardaNaSessaoERecarrega()
         {
-            string codEmpr = Banco.Consultar("insert into empresa (razaoempr, nreduzempr) values ('OUTRA EMPRESA', 'OUTRA') returning codempr");
+            string codEmpr = Banco.CriarEmpresa("OUTRA EMPRESA", "OUTRA");
             var navegador = new Navegador().Entrar();
             navegador.Abrir("Home.aspx").Enviar(new() { { "ddlEmpresa", codEmpr } }, eventTarget: "ddlEmpresa");
             Assert.Equal("/Torrinia/Home.aspx", navegador.Redirecionamento);

@@ -5,8 +5,6 @@ namespace Torrinia.Tests
 {
     public class MapaTests
     {
-        static string Empresa() => Banco.Consultar("insert into empresa (razaoempr, nreduzempr) values ('EMPRESA MAPA', 'MAPA') returning codempr");
-
         static void Ponto(string codFunc, string quando, string lat) =>
             Banco.Consultar($"insert into historicotrajeto (codempr, codusu, codfunc, dthrhistorico, latitude, longitude) " +
                 $"select codempr, codusu, codfunc, {quando}, '{lat}', '-46,0' from funcionario where codfunc = {codFunc}");
@@ -17,7 +15,7 @@ namespace Torrinia.Tests
         [Fact]
         public void MapaListaClientesFuncionariosETrajetoDoBanco()
         {
-            string empr = Empresa(), login = LoginTests.CriarUsuario(1, empr), tecnico = TarefaTests.Funcionario(LoginTests.CriarUsuario(5, empr));
+            string empr = Banco.CriarEmpresa("EMPRESA MAPA", "MAPA"), login = LoginTests.CriarUsuario(1, empr), tecnico = Banco.CodFunc(LoginTests.CriarUsuario(5, empr));
             string cli = TarefaTests.Cliente(empr), nome = Banco.Consultar("select nreduzcli from cliente where codcli = " + cli);
             Ponto(tecnico, "current_date + time '08:00'", "-23,1");
             Ponto(tecnico, "current_date + time '09:00'", "-23,2");
@@ -49,8 +47,8 @@ namespace Torrinia.Tests
         [Fact]
         public void ListaDeFuncionariosSegueOPerfil()
         {
-            string empr = Empresa(), operador = LoginTests.CriarUsuario(4, empr), codOperador = TarefaTests.Funcionario(operador), tecnico = LoginTests.CriarUsuario(5, empr);
-            string codTecnico = TarefaTests.Funcionario(tecnico), outro = TarefaTests.Funcionario(LoginTests.CriarUsuario(5, empr));
+            string empr = Banco.CriarEmpresa("EMPRESA MAPA", "MAPA"), operador = LoginTests.CriarUsuario(4, empr), codOperador = Banco.CodFunc(operador), tecnico = LoginTests.CriarUsuario(5, empr);
+            string codTecnico = Banco.CodFunc(tecnico), outro = Banco.CodFunc(LoginTests.CriarUsuario(5, empr));
             Banco.Consultar($"update funcionario set codgestorfunc = {codOperador} where codfunc = {codTecnico}");
             Ponto(codTecnico, "now()", "-1,0");
             Ponto(outro, "now()", "-2,0");

@@ -56,6 +56,18 @@ namespace Torrinia.Tests
             return Enviar(new Dictionary<string, string> { { "txtEmail", login }, { "txtSenha", senha } }, "btnEntrar");
         }
 
+        /// <summary>Clicks the image button with the given ID in the grid row that shows the text.</summary>
+        public Navegador ClicarNaLinha(string texto, string botao)
+        {
+            Match linha = Regex.Matches(Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).FirstOrDefault(m => m.Value.Contains(texto))
+                ?? throw new InvalidOperationException(texto + " não está na lista");
+            Match imagem = Regex.Match(linha.Value, "name=\"([^\"]*\\$" + botao + ")\"");
+            if (!imagem.Success)
+                throw new InvalidOperationException(botao + " não está na linha de " + texto);
+            string nome = WebUtility.HtmlDecode(imagem.Groups[1].Value);
+            return Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
+        }
+
         public string Json(string pagina, string metodo, string corpo)
         {
             var conteudo = new StringContent(corpo, System.Text.Encoding.UTF8, "application/json");
@@ -143,6 +155,17 @@ namespace Torrinia.Tests
             if (processo.ExitCode != 0)
                 throw new InvalidOperationException(erro);
             return saida.Trim();
+        }
+
+        /// <summary>The codfunc of the employee whose user has the login.</summary>
+        public static string CodFunc(string login) =>
+            Consultar($"select f.codfunc from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{login}'");
+
+        /// <summary>A company made straight in the database with its names and any other columns (column, SQL value); returns its code.</summary>
+        public static string CriarEmpresa(string razaoSocial, string nomeFantasia, params (string coluna, string valor)[] outras)
+        {
+            string colunas = string.Concat(outras.Select(o => ", " + o.coluna)), valores = string.Concat(outras.Select(o => ", " + o.valor));
+            return Consultar($"insert into empresa (razaoempr, nreduzempr{colunas}) values ('{razaoSocial}', '{nomeFantasia}'{valores}) returning codempr");
         }
     }
 }

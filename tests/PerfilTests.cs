@@ -17,7 +17,7 @@ namespace Torrinia.Tests
             Assert.Contains("<td>ADMINISTRADOR</td>", navegador.Html);
             navegador.Enviar(new() { { "txtPesquisar", nome.ToLower() } }, "btnPesquisar");
             Assert.DoesNotContain("<td>ADMINISTRADOR</td>", navegador.Html);
-            EmpresaTests.Clicar(navegador, nome, "btnAlterar");
+            navegador.ClicarNaLinha(nome, "btnAlterar");
             Assert.EndsWith("/Perfil_Action.aspx?id=" + cod, navegador.Redirecionamento);
 
             navegador.Abrir("Perfil_Action.aspx?id=" + cod);
@@ -28,7 +28,7 @@ namespace Torrinia.Tests
             Assert.Equal(nome + "X|1", Banco.Consultar($"select nomperfil || '|' || flagativoperfil from perfil where codperfil = {cod}"));
 
             navegador.Abrir("Perfils.aspx");
-            EmpresaTests.Clicar(navegador, nome + "X", "imgDeletar");
+            navegador.ClicarNaLinha(nome + "X", "imgDeletar");
             Assert.Equal("0", Banco.Consultar($"select count(*) from perfil where codperfil = {cod}"));
             Assert.DoesNotContain(nome, navegador.Html);
         }

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -9,24 +8,14 @@ namespace Torrinia.Tests
         /// <summary>A new company (price per km 1,50) with the expense types QUILOMETRAGEM and ALIMENTACAO.</summary>
         public static (string empr, string km, string alimentacao) CriarEmpresa()
         {
-            string empr = Banco.Consultar("insert into empresa (razaoempr, nreduzempr, precopadraokm) values ('EMPRESA REEMBOLSO', 'REEMBOLSO', 1.5) returning codempr");
+            string empr = Banco.CriarEmpresa("EMPRESA REEMBOLSO", "REEMBOLSO", ("precopadraokm", "1.5"));
             string km = Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({empr}, 'QUILOMETRAGEM') returning codtipodespesa");
             return (empr, km, Banco.Consultar($"insert into tipodespesa (codempr, nomedespesa) values ({empr}, 'ALIMENTACAO') returning codtipodespesa"));
         }
 
-        public static string CodFunc(string login) =>
-            Banco.Consultar($"select f.codfunc from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{login}'");
-
         public static string CriarDespesa(string empr, string codFunc, string tipo, string observacao, string valor = "10", string km = "0", string data = "2025-03-10") =>
             Banco.Consultar($@"insert into reembolsodespesa (codempr, codfunc, coddespesa, valordespesa, qtdkm, dthrcadreembolsodespesa, observacao)
                 values ({empr}, {codFunc}, {tipo}, {valor}, {km}, '{data}', '{observacao}') returning codreembolsodespesa");
-
-        private static Navegador Clicar(Navegador navegador, string texto, string botao)
-        {
-            string linha = Regex.Matches(navegador.Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(texto)).Value;
-            string nome = WebUtility.HtmlDecode(Regex.Match(linha, "name=\"([^\"]*\\$" + botao + ")\"").Groups[1].Value);
-            return navegador.Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
-        }
 
         private static string Aviso(Navegador navegador) => navegador.Valor("lblAviso");
 
@@ -35,10 +24,10 @@ namespace Torrinia.Tests
         {
             var (empr, _, alimentacao) = CriarEmpresa();
             string gerente = LoginTests.CriarUsuario(2, empr), operador = LoginTests.CriarUsuario(4, empr), outro = LoginTests.CriarUsuario(4, empr);
-            Banco.Consultar($"update funcionario set codgestorfunc = {CodFunc(gerente)} where codfunc = {CodFunc(operador)}");
-            CriarDespesa(empr, CodFunc(gerente), alimentacao, "DO GERENTE");
-            CriarDespesa(empr, CodFunc(operador), alimentacao, "DO OPERADOR");
-            CriarDespesa(empr, CodFunc(outro), alimentacao, "DE OUTRO");
+            Banco.Consultar($"update funcionario set codgestorfunc = {Banco.CodFunc(gerente)} where codfunc = {Banco.CodFunc(operador)}");
+            CriarDespesa(empr, Banco.CodFunc(gerente), alimentacao, "DO GERENTE");
+            CriarDespesa(empr, Banco.CodFunc(operador), alimentacao, "DO OPERADOR");
+            CriarDespesa(empr, Banco.CodFunc(outro), alimentacao, "DE OUTRO");
 
             string html = new Navegador().Entrar(gerente, "senha123").Abrir("Reembolso.aspx").Html;
             Assert.Contains("DO GERENTE", html);
@@ -54,7 +43,7 @@ namespace Torrinia.Tests
         public void ListaPesquisaPaginaExcluiEAbreAEdicao()
         {
             var (empr, km, alimentacao) = CriarEmpresa();
-            string login = LoginTests.CriarUsuario(4, empr), codFunc = CodFunc(login);
+            string login = LoginTests.CriarUsuario(4, empr), codFunc = Banco.CodFunc(login);
             for (int i = 1; i <= 10; i++)
                 CriarDespesa(empr, codFunc, alimentacao, "OBS" + i.ToString("00"));
             string id = CriarDespesa(empr, codFunc, km, "OBS11", "184.5", "123.5");
@@ -73,11 +62,11 @@ namespace Torrinia.Tests
             navegador.Enviar(new() { { "txtPesquisar", "obs05" } }, "btnPesquisar");
             Assert.Single(Regex.Matches(navegador.Html, ">OBS\\d\\d<"));
 
-            Clicar(navegador.Abrir("Reembolso.aspx"), ">OBS05<", "imgDeletar");
+            navegador.Abrir("Reembolso.aspx").ClicarNaLinha(">OBS05<", "imgDeletar");
             Assert.DoesNotContain(">OBS05<", navegador.Html);
             Assert.Equal("0", Banco.Consultar($"select count(*) from reembolsodespesa where codempr = {empr} and observacao = 'OBS05'"));
 
-            Clicar(navegador, ">OBS11<", "btnAlterar");
+            navegador.ClicarNaLinha(">OBS11<", "btnAlterar");
             Assert.Equal("/Torrinia/Reembolso_Action.aspx?id=" + id, navegador.Redirecionamento);
         }
 
@@ -94,7 +83,7 @@ namespace Torrinia.Tests
             navegador.Enviar(new() { { "txtDataCadastro", "10/03/2025" }, { "txtObservacaoDespesa", "VISITA" }, { "ddlDespesaAtivo", "1" } }, "btnSalvar");
             Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
             string id = Banco.Consultar($"select codreembolsodespesa from reembolsodespesa where codempr = {empr}");
-            Assert.Equal($"{CodFunc(login)}|15|10|2025-03-10 00:00:00|VISITA|1|0",
+            Assert.Equal($"{Banco.CodFunc(login)}|15|10|2025-03-10 00:00:00|VISITA|1|0",
                 Banco.Consultar($"select codfunc, valordespesa, qtdkm, dthrcadreembolsodespesa, observacao, flagautorizado, pago from reembolsodespesa where codreembolsodespesa = {id}"));
 
             navegador.Abrir("Reembolso_Action.aspx?id=" + id);
@@ -113,7 +102,7 @@ namespace Torrinia.Tests
         {
             var (empr, km, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(4, empr);
-            CriarDespesa(empr, CodFunc(login), km, "PRIMEIRA", "15", "10");
+            CriarDespesa(empr, Banco.CodFunc(login), km, "PRIMEIRA", "15", "10");
             var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx");
             navegador.Enviar(new() { { "ddlDespesa", km } }, eventTarget: "ddlDespesa");
             navegador.Enviar(new() { { "txtKilometragem", "5" }, { "txtDataCadastro", "10/03/2025" } }, "btnSalvar");
@@ -131,7 +120,7 @@ namespace Torrinia.Tests
         {
             var (empr, _, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(5, empr);
-            string id = CriarDespesa(empr, CodFunc(login), alimentacao, "DO TECNICO");
+            string id = CriarDespesa(empr, Banco.CodFunc(login), alimentacao, "DO TECNICO");
             var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
             Assert.Matches("<select[^>]*cmbPago\"[^>]*disabled=\"disabled\"", navegador.Html);
             Assert.Matches("<select[^>]*ddlDespesaAtivo\"[^>]*disabled=\"disabled\"", navegador.Html);
@@ -144,7 +133,7 @@ namespace Torrinia.Tests
         {
             var (empr, _, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(4, empr);
-            id = CriarDespesa(empr, CodFunc(login), alimentacao, "COM ANEXO");
+            id = CriarDespesa(empr, Banco.CodFunc(login), alimentacao, "COM ANEXO");
             var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
             navegador.Arquivos["fuArquivo"] = (nomeArquivo, conteudo);
             return navegador.Enviar(new(), "btnInserirAnexo");

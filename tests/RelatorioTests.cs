@@ -9,20 +9,21 @@ namespace Torrinia.Tests
         private static string Tabela(Navegador navegador) => Regex.Match(navegador.Html, "<table.*?</table>", RegexOptions.Singleline).Value;
 
         /// <summary>Clicks "Exportar Excel" and checks the download's file name; the page's Html is then the exported table.</summary>
-        private static void Exportar(Navegador navegador, string arquivo)
+        public static Navegador Exportar(Navegador navegador, string arquivo)
         {
             navegador.Enviar(new(), "btnExportarExcel");
             Assert.Equal("application/ms-excel", navegador.Resposta.Content.Headers.ContentType.MediaType);
-            string cabecalho = string.Join("", navegador.Resposta.Content.Headers.NonValidated["Content-Disposition"]);
+            string cabecalho = navegador.Resposta.Content.Headers.NonValidated["Content-Disposition"].Single();
             Assert.Equal("attachment;filename=" + arquivo, Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(cabecalho)));
+            return navegador;
         }
 
         /// <summary>A company with two employees, two clients and five tasks; returns the browser of a manager logged in there.</summary>
         private static Navegador CriarTarefas(out string func, out string cliente)
         {
             var (empr, _, _) = ReembolsoTests.CriarEmpresa();
-            string gerente = LoginTests.CriarUsuario(2, empr), outro = ReembolsoTests.CodFunc(LoginTests.CriarUsuario(4, empr));
-            func = ReembolsoTests.CodFunc(gerente);
+            string gerente = LoginTests.CriarUsuario(2, empr), outro = Banco.CodFunc(LoginTests.CriarUsuario(4, empr));
+            func = Banco.CodFunc(gerente);
             cliente = Banco.Consultar($"insert into cliente (codempr, razaocli, nreduzcli) values ({empr}, 'CLIENTE A LTDA', 'CLIENTE A') returning codcli");
             string clienteB = Banco.Consultar($"insert into cliente (codempr, razaocli, nreduzcli) values ({empr}, 'CLIENTE B LTDA', 'CLIENTE B') returning codcli");
             Banco.Consultar($@"insert into tarefa (codempr, codfunc, codcli, descricaotarefa, dthrcadtarefa, flagfinalizadatarefa) values
@@ -66,7 +67,7 @@ namespace Torrinia.Tests
         public void RelatorioDeReembolsoDoFuncionarioNoPeriodoExportaExcel()
         {
             var (empr, km, alimentacao) = ReembolsoTests.CriarEmpresa();
-            string func = ReembolsoTests.CodFunc(LoginTests.CriarUsuario(4, empr)), outro = ReembolsoTests.CodFunc(LoginTests.CriarUsuario(4, empr));
+            string func = Banco.CodFunc(LoginTests.CriarUsuario(4, empr)), outro = Banco.CodFunc(LoginTests.CriarUsuario(4, empr));
             ReembolsoTests.CriarDespesa(empr, func, km, "NO PERIODO", "15", "10", "2025-03-31 18:00");
             ReembolsoTests.CriarDespesa(empr, func, alimentacao, "TAMBEM NO PERIODO", "20.5", "0", "2025-03-01");
             ReembolsoTests.CriarDespesa(empr, func, alimentacao, "FORA DO PERIODO", "7", "0", "2025-04-01");
@@ -80,7 +81,6 @@ namespace Torrinia.Tests
             Assert.Contains("<td>TAMBEM NO PERIODO</td>", tabela);
             Assert.DoesNotContain("FORA DO PERIODO", tabela);
             Assert.DoesNotContain("DE OUTRO", tabela);
-            Assert.Contains("<td>Total</td><td></td><td></td><td></td><td>35,50</td>", tabela);
 
             Exportar(navegador, "Relatório de Reembolso.xls");
             Assert.Contains("<td>NO PERIODO</td>", navegador.Html);
@@ -90,7 +90,7 @@ namespace Torrinia.Tests
         public void QuantidadeDeUsuariosPorEmpresaExportaExcel()
         {
             string marca = "QTD" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
-            string empr = Banco.Consultar($"insert into empresa (razaoempr, nreduzempr, qtdusers) values ('{marca} LTDA', '{marca}', 5) returning codempr");
+            string empr = Banco.CriarEmpresa(marca + " LTDA", marca, ("qtdusers", "5"));
             LoginTests.CriarUsuario(4, empr);
             LoginTests.CriarUsuario(5, empr);
             var navegador = new Navegador().Entrar().Abrir("RelatorioQuantidadeUsuarioEmpresa.aspx");

@@ -16,9 +16,6 @@ namespace Torrinia.Tests
                 $"values ({codEmpr}, '{nome} LTDA', '{nome}', '123', '{nome.Replace(" ", "").ToLower()}@cliente.com', 'RUA A', 'SAO PAULO', 'SP', '{lat}', '{lng}') returning codcli");
         }
 
-        public static string Funcionario(string login) =>
-            Banco.Consultar($"select f.codfunc from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{login}'");
-
         static string Tarefa(string codFunc, string codCli, string quando, int finalizada = 0) =>
             Banco.Consultar($"insert into tarefa (codempr, codfunc, codcli, descricaotarefa, observacoes, dthrcadtarefa, flagfinalizadatarefa) " +
                 $"select codempr, {codFunc}, {codCli}, 'TAREFA', 'OBS DA TAREFA', {quando}, {finalizada} from funcionario where codfunc = {codFunc} returning codtarefa");
@@ -26,7 +23,7 @@ namespace Torrinia.Tests
         [Fact]
         public void TarefasMostraOCalendarioDoFuncionarioEIncluirLevaAoCadastro()
         {
-            string codFunc = Funcionario(LoginTests.CriarUsuario(5)), cli = Cliente();
+            string codFunc = Banco.CodFunc(LoginTests.CriarUsuario(5)), cli = Cliente();
             string aberta = Tarefa(codFunc, cli, "timestamp '2031-03-05 14:30'"), feita = Tarefa(codFunc, cli, "timestamp '2031-03-06 09:15'", 1);
             var navegador = new Navegador().Entrar().Abrir("Tarefas.aspx");
             Assert.Contains("src=\"Calendario.aspx\"", navegador.Html);
@@ -122,7 +119,7 @@ namespace Torrinia.Tests
         [Fact]
         public void RetornarRotasDaInicioAteOitoClientesDoDiaEFim()
         {
-            string login = LoginTests.CriarUsuario(5), codFunc = Funcionario(login);
+            string login = LoginTests.CriarUsuario(5), codFunc = Banco.CodFunc(login);
             Banco.Consultar($"update usuario set latitudelogini = '-10,1', longitudelogini = '-20,1', latitudelogfim = '-10,9', longitudelogfim = '-20,9' where loginusu = '{login}'");
             for (int i = 1; i <= 9; i++)
                 Tarefa(codFunc, Cliente("1", "-23," + i, "-46," + i), $"current_date + time '0{i}:00'");
@@ -139,7 +136,7 @@ namespace Torrinia.Tests
         [Fact]
         public void OperadorVeSoSeusSubordinadosEIncluiParaSi()
         {
-            string login = LoginTests.CriarUsuario(4), codFunc = Funcionario(login), sub = Funcionario(LoginTests.CriarUsuario(5)), outro = Funcionario(LoginTests.CriarUsuario(5));
+            string login = LoginTests.CriarUsuario(4), codFunc = Banco.CodFunc(login), sub = Banco.CodFunc(LoginTests.CriarUsuario(5)), outro = Banco.CodFunc(LoginTests.CriarUsuario(5));
             Banco.Consultar($"update funcionario set codgestorfunc = {codFunc} where codfunc = {sub}");
             var navegador = new Navegador().Entrar(login, "senha123").Abrir("Tarefas.aspx");
             Assert.Contains("value=\"" + sub + "\"", navegador.Html);
@@ -151,7 +148,7 @@ namespace Torrinia.Tests
         [Fact]
         public void TecnicoNaoEscolheFuncionarioEVeSoSuasTarefas()
         {
-            string login = LoginTests.CriarUsuario(5), codFunc = Funcionario(login), outro = Funcionario(LoginTests.CriarUsuario(5)), cli = Cliente();
+            string login = LoginTests.CriarUsuario(5), codFunc = Banco.CodFunc(login), outro = Banco.CodFunc(LoginTests.CriarUsuario(5)), cli = Cliente();
             string minha = Tarefa(codFunc, cli, "now()"), alheia = Tarefa(outro, cli, "now()");
             var navegador = new Navegador().Entrar(login, "senha123").Abrir("Tarefas.aspx");
             Assert.DoesNotContain("ddlPerfil", navegador.Html);

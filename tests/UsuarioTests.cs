@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -8,22 +7,11 @@ namespace Torrinia.Tests
     {
         private const string EmpresaDaPagina = "ctl00$cphConteudoPrincipal$ddlEmpresa";
 
-        private static string NovaEmpresa() =>
-            Banco.Consultar("insert into empresa (razaoempr, nreduzempr) values ('EMPRESA DE USUARIOS', 'USUARIOS') returning codempr");
-
-        private static string CodFunc(string login) =>
-            Banco.Consultar($"select f.codfunc from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{login}'");
+        private static string NovaEmpresa() => Banco.CriarEmpresa("EMPRESA DE USUARIOS", "USUARIOS");
 
         private static string Celular() => "119" + Random.Shared.Next(10000000, 99999999);
 
         private static Navegador Entrar(string login) => new Navegador().Entrar(login, "senha123");
-
-        private static Navegador Clicar(Navegador navegador, string texto, string botao)
-        {
-            string linha = Regex.Matches(navegador.Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).First(m => m.Value.Contains(texto)).Value;
-            string nome = WebUtility.HtmlDecode(Regex.Match(linha, "name=\"([^\"]*\\$" + botao + ")\"").Groups[1].Value);
-            return navegador.Enviar(new() { { nome + ".x", "1" }, { nome + ".y", "1" } });
-        }
 
         private static Dictionary<string, string> Formulario(string nome, string email, string celular) => new()
         {
@@ -44,7 +32,7 @@ namespace Torrinia.Tests
         {
             string codEmpr = NovaEmpresa();
             string supervisor = LoginTests.CriarUsuario(3, codEmpr), operador = LoginTests.CriarUsuario(4, codEmpr), outro = LoginTests.CriarUsuario(4, codEmpr);
-            Banco.Consultar($"update funcionario set codgestorfunc = {CodFunc(supervisor)} where codfunc = {CodFunc(operador)}");
+            Banco.Consultar($"update funcionario set codgestorfunc = {Banco.CodFunc(supervisor)} where codfunc = {Banco.CodFunc(operador)}");
 
             var navegador = Entrar(supervisor).Abrir("Usuarios.aspx");
             Assert.Equal(1, Linhas(navegador));
@@ -80,11 +68,11 @@ namespace Torrinia.Tests
                 Assert.Contains("<td>" + nome + "</td>", navegador.Html);
             }
 
-            Clicar(navegador, "FUNC 08", "btnAlterar");
+            navegador.ClicarNaLinha("FUNC 08", "btnAlterar");
             string codFunc = Banco.Consultar($"select codfunc from funcionario where codempr = {codEmpr} and nomefunc = 'FUNC 08'");
             Assert.Equal("/Torrinia/Usuario_Action.aspx?id=" + codFunc, navegador.Redirecionamento);
 
-            Clicar(navegador.Abrir("Usuarios.aspx").Enviar(new() { { "txtPesquisar", "funcionario perfil4" } }, "btnPesquisar"), operador, "imgDeletar");
+            navegador.Abrir("Usuarios.aspx").Enviar(new() { { "txtPesquisar", "funcionario perfil4" } }, "btnPesquisar").ClicarNaLinha(operador, "imgDeletar");
             Assert.DoesNotContain(operador, navegador.Html);
             Assert.Equal("0", Banco.Consultar($"select (select count(*) from funcionario f join usuario u on u.codusu = f.codusu where u.loginusu = '{operador}') + (select count(*) from usuario where loginusu = '{operador}')"));
         }
@@ -94,9 +82,9 @@ namespace Torrinia.Tests
         {
             string codEmpr = NovaEmpresa();
             string operador = LoginTests.CriarUsuario(4, codEmpr);
-            var navegador = Clicar(Entrar(LoginTests.CriarUsuario(5, codEmpr)).Abrir("Usuarios.aspx"), operador, "imgDeletar");
+            var navegador = Entrar(LoginTests.CriarUsuario(5, codEmpr)).Abrir("Usuarios.aspx").ClicarNaLinha(operador, "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
-            Assert.NotEqual("", CodFunc(operador));
+            Assert.NotEqual("", Banco.CodFunc(operador));
         }
 
         [Fact]
@@ -129,18 +117,18 @@ namespace Torrinia.Tests
             string codEmpr = NovaEmpresa();
             var navegador = Entrar(LoginTests.CriarUsuario(2, codEmpr));
             string supervisor = LoginTests.CriarUsuario(3, codEmpr), operador = LoginTests.CriarUsuario(4, codEmpr), celular = Celular();
-            Banco.Consultar($"update funcionario set codgestorfunc = {CodFunc(supervisor)} where codfunc = {CodFunc(operador)}");
+            Banco.Consultar($"update funcionario set codgestorfunc = {Banco.CodFunc(supervisor)} where codfunc = {Banco.CodFunc(operador)}");
 
-            navegador.Abrir("Usuario_Action.aspx?id=" + CodFunc(operador));
+            navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(operador));
             Assert.Equal(operador, navegador.Valor("txtEmail"));
             Assert.Equal("senha123", navegador.Valor("txtSenha"));
             Assert.Equal("4", navegador.Valor("ddlPergil"));
-            Assert.Equal(CodFunc(supervisor), navegador.Valor("ddlSupervisor"));
+            Assert.Equal(Banco.CodFunc(supervisor), navegador.Valor("ddlSupervisor"));
             Assert.DoesNotContain(EmpresaDaPagina, navegador.Html);
 
             navegador.Enviar(new() { { "txtNomeFuncionario", "OPERADOR ALTERADO" }, { "txtCelular", celular }, { "ddlAtivo", "0" } }, "btnSalvar");
             Assert.Equal("/Torrinia/Usuarios.aspx", navegador.Redirecionamento);
-            Assert.Equal($"OPERADOR ALTERADO|{celular}|0|{CodFunc(supervisor)}|4",
+            Assert.Equal($"OPERADOR ALTERADO|{celular}|0|{Banco.CodFunc(supervisor)}|4",
                 Banco.Consultar($"select nomefunc, tel1func, flagativofunc, codgestorfunc, codperfil from funcionario f join usuario u on u.codusu = f.codusu where loginusu = '{operador}'"));
             Assert.Equal("/Torrinia/Tarefas.aspx", Entrar(operador).Redirecionamento);
         }
@@ -158,7 +146,7 @@ namespace Torrinia.Tests
         public void RecusaCelularDeOutroFuncionario()
         {
             string codEmpr = NovaEmpresa(), gerente = LoginTests.CriarUsuario(2, codEmpr), celular = Celular();
-            Banco.Consultar($"update funcionario set tel1func = '{celular}' where codfunc = {CodFunc(gerente)}");
+            Banco.Consultar($"update funcionario set tel1func = '{celular}' where codfunc = {Banco.CodFunc(gerente)}");
             var navegador = Entrar(gerente).Abrir("Usuario_Action.aspx");
             navegador.Enviar(Formulario("REPETIDO", "r" + Guid.NewGuid().ToString("N") + "@teste.com", "(" + celular[..2] + ") " + celular[2..7] + "-" + celular[7..]), "btnSalvar");
             Assert.Contains("O DDD e número de celular informado já existe! Por favor, digite outro número.", navegador.Html);

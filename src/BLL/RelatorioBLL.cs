@@ -69,16 +69,10 @@ namespace Torrinia.BLL
                 });
 
             StringBuilder html = Cabecalho("Data", "Funcionário", "Despesa", "Km", "Valor", "Autorizada", "Paga", "Observação");
-            double total = 0;
             foreach (ReembolsoDespesaDTO despesa in despesas)
-            {
-                total += despesa.ValorDespesa;
                 Linha(html, Data(despesa.DtHrCadReembolsoDespesa), despesa.Funcionario.NomeFunc, despesa.TipoDespesa.NomeDespesa,
                     despesa.QtdKm.ToString("n2", Brasil), despesa.ValorDespesa.ToString("n2", Brasil), despesa.FlagAutorizado == 1 ? "Sim" : "Não",
                     despesa.Pago == 1 ? "Sim" : "Não", despesa.Observacao);
-            }
-            if (despesas.Count > 0)
-                Linha(html, "Total", "", "", "", total.ToString("n2", Brasil), "", "", "");
             return Fechar(html, despesas.Count, 8);
         }
 
