@@ -21,9 +21,9 @@
                     <asp:BoundField DataField="Tel1Cli" HeaderText="Telefone" />
                     <asp:TemplateField>
                         <ItemTemplate>
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 CommandArgument='<%# Eval("CodCli") %>' OnClick="btnAlterar_Click" />
-                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir"
+                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir" ToolTip="Excluir"
                                 CommandName="Delete" CommandArgument='<%# Eval("CodCli") %>' />
                         </ItemTemplate>
                     </asp:TemplateField>

@@ -17,9 +17,9 @@
                     <asp:BoundField DataField="DtHrCadTipoDespesa" HeaderText="Cadastro" DataFormatString="{0:dd/MM/yyyy}" />
                     <asp:TemplateField>
                         <ItemTemplate>
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 CommandArgument='<%# Eval("CodTipoDespesa") %>' OnClick="btnAlterar_Click" />
-                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir"
+                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir" ToolTip="Excluir"
                                 CommandName="Delete" CommandArgument='<%# Eval("CodTipoDespesa") %>' />
                         </ItemTemplate>
                     </asp:TemplateField>

@@ -18,9 +18,9 @@
                     <asp:BoundField DataField="QtdUsers" HeaderText="Usuários" />
                     <asp:TemplateField>
                         <ItemTemplate>
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 CommandArgument='<%# Eval("CodEmpr") %>' OnClick="btnAlterar_Click" />
-                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir"
+                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir" ToolTip="Excluir"
                                 CommandName="Delete" CommandArgument='<%# Eval("CodEmpr") %>' />
                         </ItemTemplate>
                     </asp:TemplateField>

@@ -19,9 +19,9 @@
                     <asp:BoundField DataField="Observacao" HeaderText="Observação" />
                     <asp:TemplateField>
                         <ItemTemplate>
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 CommandArgument='<%# Eval("CodReembolsoDespesa") %>' OnClick="btnAlterar_Click" />
-                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir"
+                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir" ToolTip="Excluir"
                                 CommandName="Delete" CommandArgument='<%# Eval("CodReembolsoDespesa") %>' />
                         </ItemTemplate>
                     </asp:TemplateField>

@@ -16,7 +16,7 @@
                     <asp:BoundField DataField="Ativo" HeaderText="Ativo" />
                     <asp:TemplateField>
                         <ItemTemplate>
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 CommandArgument='<%# Eval("CodTarefaMotivo") %>' OnClick="btnAlterar_Click" />
                         </ItemTemplate>
                     </asp:TemplateField>

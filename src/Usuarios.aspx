@@ -18,9 +18,9 @@
                     <asp:TemplateField>
                         <ItemTemplate>
                             <asp:Label ID="lblCodUsu" runat="server" Visible="false" Text='<%# Eval("Usuario.CodUsu") %>' />
-                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar"
+                            <asp:ImageButton ID="btnAlterar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Alterar" ToolTip="Alterar"
                                 OnClick="btnAlterar_Click" CommandArgument='<%# Eval("CodFunc") %>' />
-                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir"
+                            <asp:ImageButton ID="imgDeletar" runat="server" ImageUrl="~/Imagens/blank.png" AlternateText="Excluir" ToolTip="Excluir"
                                 CommandName="Delete" CommandArgument='<%# Eval("CodFunc") %>' />
                             <a href='UsuarioAlterarSenha.aspx?id=<%# Eval("Usuario.CodUsu") %>'>Alterar senha</a>
                         </ItemTemplate>
