@@ -6,7 +6,6 @@ cd "$(dirname "$0")/.."
 raiz=$(pwd)
 bash scripts/setup.sh "$@"
 bash scripts/stop.sh >/dev/null 2>&1 || true
-service nginx stop >/dev/null 2>&1 || true
 
 run="$raiz/.run"
 mkdir -p "$run" src/Anexos src/OrdemServico

@@ -1,8 +1,11 @@
 #!/usr/bin/env bash
-# Stops what scripts/start.sh started.
+# Stops what scripts/start.sh started, and waits until each has exited and freed its port.
 cd "$(dirname "$0")/.."
-[ -f .run/nginx.pid ] && kill "$(cat .run/nginx.pid)" 2>/dev/null
-[ -f .run/fastcgi.pid ] && kill "$(cat .run/fastcgi.pid)" 2>/dev/null
-pkill -f "fastcgi-mono-server4.exe /socket=tcp:127.0.0.1:9000" 2>/dev/null
+for arquivo in .run/nginx.pid .run/fastcgi.pid; do
+    [ -f "$arquivo" ] || continue
+    pid=$(cat "$arquivo")
+    kill "$pid" 2>/dev/null
+    while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
+done
 rm -f .run/nginx.pid .run/fastcgi.pid
 exit 0

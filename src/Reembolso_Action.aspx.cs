@@ -293,13 +293,18 @@ namespace Torrinia
 
                 if (fuArquivo.HasFile)
                 {
-                    try {
-                    using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fuArquivo.FileContent))
+                    try
                     {
-                        if (!ExtensaoCorrespondeAoFormato(Path.GetExtension(fuArquivo.FileName), enviada.RawFormat))
-                            throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
+                        using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fuArquivo.FileContent))
+                        {
+                            if (!ExtensaoCorrespondeAoFormato(Path.GetExtension(fuArquivo.FileName), enviada.RawFormat))
+                                throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
+                        }
                     }
-                    } catch (Exception) { throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem."); }
+                    catch (Exception)
+                    {
+                        throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
+                    }
                     fuArquivo.FileContent.Position = 0;
 
                     string dir = ConfigurationManager.AppSettings["Anexos"].ToString();

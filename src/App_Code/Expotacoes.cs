@@ -39,6 +39,8 @@ namespace Torrinia.App_Code
                     pagina.Response.ContentEncoding = Encoding.Unicode;
                     pagina.Response.BinaryWrite(Encoding.Unicode.GetPreamble());
                     pagina.Response.Write(exportacaoDTO.Conteudo);
+                    pagina.Response.Flush();
+                    pagina.Response.SuppressContent = true;
                     pagina.Response.End();
                 }
             }
