@@ -81,7 +81,7 @@ namespace Torrinia.BLL
             public string NomeFunc { get; set; }
         }
 
-        private static DateTime DiaSeguinte(DateTime data)
+        internal static DateTime DiaSeguinte(DateTime data)
         {
             return data == DateTime.MinValue ? DateTime.MinValue : data.Date.AddDays(1);
         }

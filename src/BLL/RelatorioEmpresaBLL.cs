@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text;
 using Torrinia.DTO;
@@ -24,7 +23,7 @@ namespace Torrinia.BLL
                 {
                     codEmpr = relatorio.CodEmpr,
                     inicio = relatorio.DataInicial,
-                    fim = relatorio.DataFinal == DateTime.MinValue ? DateTime.MinValue : relatorio.DataFinal.Date.AddDays(1)
+                    fim = RelatorioBLL.DiaSeguinte(relatorio.DataFinal)
                 });
 
             StringBuilder html = RelatorioBLL.Cabecalho("Empresa", "Razão social", "Usuários contratados", "Usuários cadastrados");
