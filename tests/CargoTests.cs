@@ -8,7 +8,7 @@ namespace Torrinia.Tests
         public void IncluiPesquisaAlteraEExcluiUmCargoDaEmpresa()
         {
             string marca = EmpresaTests.Marca(), cod = EmpresaTests.CriarEmpresa(marca);
-            var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(2, cod), "senha123");
+            var navegador = LoginTests.Entrar(LoginTests.CriarUsuario(2, cod));
             navegador.Abrir("Cargo_Action.aspx").Enviar(new() { { "txtNomeCargo", "vendedor " + marca }, { "ddlCargoAtivo", "1" }, { "dddPossuiSupervisor", "1" } }, "btnSalvar");
             Assert.EndsWith("/Cargo.aspx", navegador.Redirecionamento);
             string nome = "VENDEDOR " + marca;
@@ -41,7 +41,7 @@ namespace Torrinia.Tests
         {
             string marca = EmpresaTests.Marca(), cod = EmpresaTests.CriarEmpresa(marca);
             Banco.Consultar($"insert into cargo (codempr, nomecargo) values ({cod}, 'CARGO {marca}')");
-            var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(5, cod), "senha123");
+            var navegador = LoginTests.Entrar(LoginTests.CriarUsuario(5, cod));
             navegador.Abrir("Cargo.aspx").ClicarNaLinha("CARGO " + marca, "imgDeletar");
             Assert.Contains("Você não possui permissão para a exclusão!", navegador.Html);
             Assert.Equal("1", Banco.Consultar($"select count(*) from cargo where nomecargo = 'CARGO {marca}'"));

@@ -9,7 +9,7 @@ namespace Torrinia.Tests
         public static Navegador EntrarEmNovaEmpresa(int codPerfil, out string codEmpr)
         {
             codEmpr = Banco.CriarEmpresa("EMPRESA DE TESTE", "TESTE");
-            return new Navegador().Entrar(LoginTests.CriarUsuario(codPerfil, codEmpr), "senha123");
+            return LoginTests.Entrar(LoginTests.CriarUsuario(codPerfil, codEmpr));
         }
 
         private static void CriarClientes(string codEmpr, int quantidade)

@@ -40,7 +40,7 @@ namespace Torrinia.Tests
         public void OutroPerfilVeSoASuaEmpresaENaoExclui()
         {
             string marca = Marca(), cod = CriarEmpresa(marca);
-            var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(2, cod), "senha123");
+            var navegador = LoginTests.Entrar(LoginTests.CriarUsuario(2, cod));
             navegador.Abrir("Empresa.aspx").Enviar(new() { { "txtPesquisar", "" } }, "btnPesquisar");
             Assert.Contains("<td>" + marca + "</td>", navegador.Html);
             Assert.DoesNotContain("<td>TORRINIA</td>", navegador.Html);
@@ -85,12 +85,12 @@ namespace Torrinia.Tests
         public void SoAdministradorEGestorVeemOEmailESalvam()
         {
             string cod = CriarEmpresa(Marca());
-            var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(4, cod), "senha123");
+            var navegador = LoginTests.Entrar(LoginTests.CriarUsuario(4, cod));
             navegador.Abrir("Empresa_Action.aspx?id=" + cod);
             Assert.DoesNotContain("txtServidorSmtp", navegador.Html);
             Assert.DoesNotContain("btnSalvar", navegador.Html);
 
-            navegador = new Navegador().Entrar(LoginTests.CriarUsuario(6, cod), "senha123");
+            navegador = LoginTests.Entrar(LoginTests.CriarUsuario(6, cod));
             navegador.Abrir("Empresa_Action.aspx?id=" + cod);
             Assert.Contains("txtServidorSmtp", navegador.Html);
             Assert.Matches("<input[^>]*readonly[^>]*txtQtdUsuarios", navegador.Html);

@@ -4,11 +4,16 @@ namespace Torrinia.Tests
 {
     public class LoginTests
     {
-        /// <summary>A company with an employee of the given profile; returns its login (password "senha123").</summary>
+        public const string Senha = "senha123";
+
+        /// <summary>A browser logged in with a login that CriarUsuario made.</summary>
+        public static Navegador Entrar(string login) => new Navegador().Entrar(login, Senha);
+
+        /// <summary>A company with an employee of the given profile; returns its login (password Senha).</summary>
         public static string CriarUsuario(int codPerfil, string codEmpr = "1")
         {
             string login = "perfil" + codPerfil + "." + Guid.NewGuid().ToString("N").Substring(0, 8) + "@teste.com";
-            Banco.Consultar($@"with u as (insert into usuario (codempr, codperfil, loginusu, senhausu) values ({codEmpr}, {codPerfil}, '{login}', 'senha123') returning codusu)
+            Banco.Consultar($@"with u as (insert into usuario (codempr, codperfil, loginusu, senhausu) values ({codEmpr}, {codPerfil}, '{login}', '{Senha}') returning codusu)
                 insert into funcionario (codempr, codusu, codcargo, nomefunc, cpffunc, tel1func) select {codEmpr}, codusu, 1, 'FUNCIONARIO {login}', '', '' from u");
             return login;
         }
@@ -26,7 +31,7 @@ namespace Torrinia.Tests
         [Fact]
         public void OutroPerfilVaiParaTarefas()
         {
-            var navegador = new Navegador().Entrar(CriarUsuario(4), "senha123");
+            var navegador = Entrar(CriarUsuario(4));
             Assert.Equal("/Torrinia/Tarefas.aspx", navegador.Redirecionamento);
         }
 
@@ -61,7 +66,7 @@ namespace Torrinia.Tests
         [Fact]
         public void OutroPerfilVeSoASuaEmpresaSemPoderTrocar()
         {
-            var navegador = new Navegador().Entrar(CriarUsuario(3), "senha123");
+            var navegador = Entrar(CriarUsuario(3));
             navegador.Abrir("Home.aspx");
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(navegador.Html, "<option "));
             Assert.Contains("disabled=\"disabled\"", navegador.Html);

@@ -21,7 +21,7 @@ namespace Torrinia.Tests
             Ponto(tecnico, "current_date + time '09:00'", "-23,2");
             Ponto(tecnico, "current_date - interval '1 day'", "-23,9");
 
-            var navegador = new Navegador().Entrar(login, "senha123");
+            var navegador = LoginTests.Entrar(login);
             Assert.Equal("/Torrinia/MapaClientes.aspx", navegador.Redirecionamento);
             navegador.Abrir("MapaClientes.aspx");
             Assert.Contains("value=\"" + tecnico + "\"", navegador.Html);
@@ -53,11 +53,11 @@ namespace Torrinia.Tests
             Ponto(codTecnico, "now()", "-1,0");
             Ponto(outro, "now()", "-2,0");
 
-            var navegador = new Navegador().Entrar(operador, "senha123").Abrir("MapaClientes.aspx");
+            var navegador = LoginTests.Entrar(operador).Abrir("MapaClientes.aspx");
             Assert.Contains("value=\"" + codTecnico + "\"", navegador.Html);
             Assert.DoesNotContain("value=\"" + outro + "\"", navegador.Html);
 
-            navegador = new Navegador().Entrar(tecnico, "senha123").Abrir("MapaClientes.aspx");
+            navegador = LoginTests.Entrar(tecnico).Abrir("MapaClientes.aspx");
             Assert.Matches("<select [^>]*disabled=\"disabled\"[^>]*_ddlFuncionario\"", navegador.Html);
             Assert.Contains("<option selected=\"selected\" value=\"" + codTecnico + "\">", navegador.Html);
             var funcionarios = Json(navegador, "RetornarFuncionarios", $"{{\"codEmpr\":\"{empr}\"}}");

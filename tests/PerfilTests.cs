@@ -36,7 +36,7 @@ namespace Torrinia.Tests
         [Fact]
         public void OutroPerfilNaoVeOsPerfis()
         {
-            var navegador = new Navegador().Entrar(LoginTests.CriarUsuario(2), "senha123");
+            var navegador = LoginTests.Entrar(LoginTests.CriarUsuario(2));
             navegador.Abrir("Perfils.aspx");
             Assert.DoesNotContain("<td>ADMINISTRADOR</td>", navegador.Html);
             Assert.DoesNotContain("btnIncluir", navegador.Html);

@@ -29,12 +29,12 @@ namespace Torrinia.Tests
             CriarDespesa(empr, Banco.CodFunc(operador), alimentacao, "DO OPERADOR");
             CriarDespesa(empr, Banco.CodFunc(outro), alimentacao, "DE OUTRO");
 
-            string html = new Navegador().Entrar(gerente, "senha123").Abrir("Reembolso.aspx").Html;
+            string html = LoginTests.Entrar(gerente).Abrir("Reembolso.aspx").Html;
             Assert.Contains("DO GERENTE", html);
             Assert.Contains("DO OPERADOR", html);
             Assert.DoesNotContain("DE OUTRO", html);
 
-            html = new Navegador().Entrar(operador, "senha123").Abrir("Reembolso.aspx").Html;
+            html = LoginTests.Entrar(operador).Abrir("Reembolso.aspx").Html;
             Assert.Contains("DO OPERADOR", html);
             Assert.DoesNotContain("DO GERENTE", html);
         }
@@ -47,7 +47,7 @@ namespace Torrinia.Tests
             for (int i = 1; i <= 10; i++)
                 CriarDespesa(empr, codFunc, alimentacao, "OBS" + i.ToString("00"));
             string id = CriarDespesa(empr, codFunc, km, "OBS11", "184.5", "123.5");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso.aspx");
+            var navegador = LoginTests.Entrar(login).Abrir("Reembolso.aspx");
             Assert.Contains(">OBS11<", navegador.Html);
             Assert.DoesNotContain(">OBS01<", navegador.Html);
 
@@ -75,7 +75,7 @@ namespace Torrinia.Tests
         {
             var (empr, km, _) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(4, empr);
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx");
+            var navegador = LoginTests.Entrar(login).Abrir("Reembolso_Action.aspx");
             navegador.Enviar(new() { { "ddlDespesa", km } }, eventTarget: "ddlDespesa");
             Assert.Equal("1,50", navegador.Valor("txtPrecoKilometragem"));
             navegador.Enviar(new() { { "txtKilometragem", "10" } }, eventTarget: "txtKilometragem");
@@ -103,7 +103,7 @@ namespace Torrinia.Tests
             var (empr, km, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(4, empr);
             CriarDespesa(empr, Banco.CodFunc(login), km, "PRIMEIRA", "15", "10");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx");
+            var navegador = LoginTests.Entrar(login).Abrir("Reembolso_Action.aspx");
             navegador.Enviar(new() { { "ddlDespesa", km } }, eventTarget: "ddlDespesa");
             navegador.Enviar(new() { { "txtKilometragem", "5" }, { "txtDataCadastro", "10/03/2025" } }, "btnSalvar");
             Assert.Null(navegador.Redirecionamento);
@@ -121,7 +121,7 @@ namespace Torrinia.Tests
             var (empr, _, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(5, empr);
             string id = CriarDespesa(empr, Banco.CodFunc(login), alimentacao, "DO TECNICO");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
+            var navegador = LoginTests.Entrar(login).Abrir("Reembolso_Action.aspx?id=" + id);
             Assert.Matches("<select[^>]*cmbPago\"[^>]*disabled=\"disabled\"", navegador.Html);
             Assert.Matches("<select[^>]*ddlDespesaAtivo\"[^>]*disabled=\"disabled\"", navegador.Html);
             navegador.Enviar(new() { { "txtValorDespesa", "11,00" } }, "btnSalvar");
@@ -134,7 +134,7 @@ namespace Torrinia.Tests
             var (empr, _, alimentacao) = CriarEmpresa();
             string login = LoginTests.CriarUsuario(4, empr);
             id = CriarDespesa(empr, Banco.CodFunc(login), alimentacao, "COM ANEXO");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Reembolso_Action.aspx?id=" + id);
+            var navegador = LoginTests.Entrar(login).Abrir("Reembolso_Action.aspx?id=" + id);
             navegador.Arquivos["fuArquivo"] = (nomeArquivo, conteudo);
             return navegador.Enviar(new(), "btnInserirAnexo");
         }

@@ -30,7 +30,7 @@ namespace Torrinia.Tests
                 ({empr}, {func}, {cliente}, 'ABERTA NO PERIODO', '2025-03-31 18:00', 0), ({empr}, {func}, {cliente}, 'FINALIZADA', '2025-03-10 09:00', 1),
                 ({empr}, {func}, {cliente}, 'FORA DO PERIODO', '2025-04-01 09:00', 0), ({empr}, {func}, {clienteB}, 'DO CLIENTE B', '2025-03-10 09:00', 0),
                 ({empr}, {outro}, {cliente}, 'DE OUTRO', '2025-03-10 09:00', 0)");
-            return new Navegador().Entrar(gerente, "senha123").Abrir("RelatorioTarefa.aspx");
+            return LoginTests.Entrar(gerente).Abrir("RelatorioTarefa.aspx");
         }
 
         [Fact]

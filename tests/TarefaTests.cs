@@ -138,7 +138,7 @@ namespace Torrinia.Tests
         {
             string login = LoginTests.CriarUsuario(4), codFunc = Banco.CodFunc(login), sub = Banco.CodFunc(LoginTests.CriarUsuario(5)), outro = Banco.CodFunc(LoginTests.CriarUsuario(5));
             Banco.Consultar($"update funcionario set codgestorfunc = {codFunc} where codfunc = {sub}");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Tarefas.aspx");
+            var navegador = LoginTests.Entrar(login).Abrir("Tarefas.aspx");
             Assert.Contains("value=\"" + sub + "\"", navegador.Html);
             Assert.DoesNotContain("value=\"" + outro + "\"", navegador.Html);
             navegador.Enviar(new() { { "ddlPerfil", sub } }, "btnIncluir");
@@ -150,7 +150,7 @@ namespace Torrinia.Tests
         {
             string login = LoginTests.CriarUsuario(5), codFunc = Banco.CodFunc(login), outro = Banco.CodFunc(LoginTests.CriarUsuario(5)), cli = Cliente();
             string minha = Tarefa(codFunc, cli, "now()"), alheia = Tarefa(outro, cli, "now()");
-            var navegador = new Navegador().Entrar(login, "senha123").Abrir("Tarefas.aspx");
+            var navegador = LoginTests.Entrar(login).Abrir("Tarefas.aspx");
             Assert.DoesNotContain("ddlPerfil", navegador.Html);
             navegador.Abrir("Calendario.aspx");
             Assert.Contains("Tarefa_Action.aspx?id=" + minha + "'", navegador.Html);

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Xunit;
+using static Torrinia.Tests.LoginTests;
 
 namespace Torrinia.Tests
 {
@@ -10,8 +11,6 @@ namespace Torrinia.Tests
         private static string NovaEmpresa() => Banco.CriarEmpresa("EMPRESA DE USUARIOS", "USUARIOS");
 
         private static string Celular() => "119" + Random.Shared.Next(10000000, 99999999);
-
-        private static Navegador Entrar(string login) => new Navegador().Entrar(login, "senha123");
 
         private static Dictionary<string, string> Formulario(string nome, string email, string celular) => new()
         {
@@ -121,7 +120,7 @@ namespace Torrinia.Tests
 
             navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(operador));
             Assert.Equal(operador, navegador.Valor("txtEmail"));
-            Assert.Equal("senha123", navegador.Valor("txtSenha"));
+            Assert.Equal(Senha, navegador.Valor("txtSenha"));
             Assert.Equal("4", navegador.Valor("ddlPergil"));
             Assert.Equal(Banco.CodFunc(supervisor), navegador.Valor("ddlSupervisor"));
             Assert.DoesNotContain(EmpresaDaPagina, navegador.Html);
