@@ -32,6 +32,13 @@ namespace Torrinia
             if (Request.QueryString["p"] != null)
                 codFunci = Request.QueryString["p"].ToString();
 
+            if ((codPerfil == 3 || codPerfil == 4) && codFunci != "" && codFunci != "0")
+            {
+                List<FuncionarioDTO> funcionarios = new FuncionarioBLL().RetornarTodosFuncionarios(new FuncionarioDTO { CodEmpr = codEmpr }, new ConfiguracaoDTO { TipoBanco = 1, TipoConexao = 2 });
+                if (!funcionarios.Any(f => f.CodFunc.ToString() == codFunci && (f.CodGestorFunc == codFunc || (codPerfil == 3 && funcionarios.Any(g => g.CodFunc == f.CodGestorFunc && g.CodGestorFunc == codFunc)))))
+                    codFunci = "";
+            }
+
             TarefaDTO tarefaDTO = new TarefaDTO();
             tarefaDTO.CodEmpr = codEmpr;
 
@@ -74,18 +81,15 @@ namespace Torrinia
                     listaTarefas = listaTarefas.Join(listaFunc, Tarefa => Tarefa.CodFunc, Funcionario => Funcionario.CodFunc,
                                                    (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => o.Funcionario.CodGestorFunc == codFunc).Select(di => di.Tarefa).ToList();
 
-                    if (listaTarefas.Count > 0)
+                    if (listaFunc.Count > 0)
                     {
-                        int codGestor = 0;
-                        codGestor = listaTarefas[0].CodFunc;
-
                         IList<TarefaDTO> listaTarefas2 = new List<TarefaDTO>();
                         listaTarefas2 = tarefaBLL.RetornarTodasTarefas(tarefaDTO, new ConfiguracaoDTO { TipoBanco = 1, TipoConexao = 2 });
 
                         List<FuncionarioDTO> listaFunc2 = new List<FuncionarioDTO>();
-                        listaFunc2 = funcionarioBLL.RetornarTodosFuncionarios(new FuncionarioDTO { CodGestorFunc = codGestor }, configuracaoDTO);
+                        listaFunc2 = funcionarioBLL.RetornarTodosFuncionarios(new FuncionarioDTO { CodEmpr = codEmpr }, configuracaoDTO);
                         listaTarefas2 = listaTarefas2.Join(listaFunc2, Tarefa => Tarefa.CodFunc, Funcionario => Funcionario.CodFunc,
-                                                 (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => o.Funcionario.CodGestorFunc == codGestor).Select(dk => dk.Tarefa).ToList();
+                                                 (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => listaFunc.Any(Gestor => Gestor.CodFunc == o.Funcionario.CodGestorFunc)).Select(dk => dk.Tarefa).ToList();
 
                         listaTarefas = listaTarefas.Concat(listaTarefas2).ToList();
 

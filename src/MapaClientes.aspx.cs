@@ -19,7 +19,7 @@ namespace Torrinia
         protected DropDownList ddlFuncionario;
         protected TextBox txtDataTrajeto;
 
-        private static int codFunc = 0, codUsu = 0, codPerfil = 0;
+        private int codFunc = 0, codUsu = 0, codPerfil = 0;
 
         int codEmpr = 0;
 
@@ -57,9 +57,12 @@ namespace Torrinia
                             List<FuncionarioDTO> funcionariosGestor = funcionarios.Where(Gestor => Gestor.CodGestorFunc == codFunc).ToList();
                             if (funcionariosGestor.Count > 0)
                             {
-                                codFuncGestor = funcionariosGestor[0].CodFunc;
-                                dto.CodGestorFunc = codFuncGestor;
-                                funcionariosGestor = funcionariosGestor.Concat(funcionarioBLL.RetornarTodosFuncionarios(dto, configuracao)).ToList();
+                                foreach (FuncionarioDTO direto in funcionariosGestor.ToList())
+                                {
+                                    codFuncGestor = direto.CodFunc;
+                                    dto.CodGestorFunc = codFuncGestor;
+                                    funcionariosGestor = funcionariosGestor.Concat(funcionarioBLL.RetornarTodosFuncionarios(dto, configuracao)).ToList();
+                                }
                                 if (funcionariosGestor.Count > 0)
                                     funcionarios = funcionariosGestor;
                             }
@@ -89,29 +92,30 @@ namespace Torrinia
 
         #region "MÉTODOS WEB - INDEX"
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static Object RetornarClientes(String codEmpr)
         {
             Torrinia.Utilitarios.Utils u = new Torrinia.Utilitarios.Utils();
             ConfiguracaoDTO configuracao = new ConfiguracaoDTO();
             u.PopularDadosConfiguracao(configuracao);
 
-            configuracao.CodEmpr = Convert.ToInt32(codEmpr);
+            configuracao.CodEmpr = Torrinia.Utilitarios.Utils.EmpresaDaSessao(codEmpr);
             ClienteBLL clienteBLL = new ClienteBLL();
 
             return clienteBLL.RetornarTodosClientes(configuracao);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static Object RetornarFuncionarios(String codEmpr)
         {
+            int codPerfil = Convert.ToInt32(HttpContext.Current.Session["CodPerfil"]), codUsu = Convert.ToInt32(HttpContext.Current.Session["CodUsu"]);
             Torrinia.Utilitarios.Utils u = new Torrinia.Utilitarios.Utils();
             ConfiguracaoDTO configuracao = new ConfiguracaoDTO();
             u.PopularDadosConfiguracao(configuracao);
 
             HistoricoTrajetoDTO dto = new HistoricoTrajetoDTO();
             dto.DtHrHistorico = DateTime.Now;
-            dto.CodEmpr = Convert.ToInt32(codEmpr);
+            dto.CodEmpr = Torrinia.Utilitarios.Utils.EmpresaDaSessao(codEmpr);
             HistoricoTrajetoBLL historicoTrajetoBLL = new HistoricoTrajetoBLL();
             List<HistoricoTrajetoDTO> historico = new List<HistoricoTrajetoDTO>();
 
@@ -123,11 +127,12 @@ namespace Torrinia
             return historico;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static Object RetornarClientesFuncionarios(String codEmpr)
         {
+            int codPerfil = Convert.ToInt32(HttpContext.Current.Session["CodPerfil"]), codUsu = Convert.ToInt32(HttpContext.Current.Session["CodUsu"]), codFunc = Convert.ToInt32(HttpContext.Current.Session["CodFunc"]);
             ConfiguracaoDTO configuracao = new ConfiguracaoDTO();
-            configuracao.CodEmpr = Convert.ToInt32(codEmpr);
+            configuracao.CodEmpr = Torrinia.Utilitarios.Utils.EmpresaDaSessao(codEmpr);
 
             Torrinia.Utilitarios.Utils u = new Torrinia.Utilitarios.Utils();
             u.PopularDadosConfiguracao(configuracao);
@@ -173,15 +178,12 @@ namespace Torrinia
                 .ToList();
                 if (listaGestores.Count > 0)
                 {
-                    Int32 codFuncGestor = 0;
-                    codFuncGestor = listaGestores[0].CodGestorFunc;
                     FuncionarioBLL funcionarioBLL2 = new FuncionarioBLL();
                     FuncionarioDTO funcionarioDTO2 = new FuncionarioDTO();
                     funcionarioDTO2.CodEmpr = Convert.ToInt32(codEmpr);
-                    funcionarioDTO2.CodGestorFunc = codFuncGestor;
-                    List<FuncionarioDTO> listaGestores2 = funcionarioBLL2.RetornarTodosFuncionarios(funcionarioDTO2, configuracao);
+                    List<FuncionarioDTO> listaGestores2 = funcionarioBLL2.RetornarTodosFuncionarios(funcionarioDTO2, configuracao).Where(Funcionario => listaGestores.Any(Gestor => Gestor.CodFunc == Funcionario.CodGestorFunc)).ToList();
                     var resultado3 = resultado
-                    .Join(listaGestores, ClienteFuncionario => ClienteFuncionario.Funcionario.CodFunc, Funcionario => Funcionario.CodFunc,
+                    .Join(listaGestores2, ClienteFuncionario => ClienteFuncionario.Funcionario.CodFunc, Funcionario => Funcionario.CodFunc,
                     (ClienteFuncionario, Funcionario) => new
                     {
                         ClienteFuncionario,
@@ -228,14 +230,14 @@ namespace Torrinia
             }
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static Object RetornarTrajeto(String codEmpr, String codFunc, String data)
         {
             Torrinia.Utilitarios.Utils u = new Torrinia.Utilitarios.Utils();
             ConfiguracaoDTO configuracao = new ConfiguracaoDTO();
             u.PopularDadosConfiguracao(configuracao);
 
-            configuracao.CodEmpr = Convert.ToInt32(codEmpr);
+            configuracao.CodEmpr = Torrinia.Utilitarios.Utils.EmpresaDaSessao(codEmpr);
             FuncionarioDTO funcionarioDTO = new FuncionarioDTO();
             funcionarioDTO.CodEmpr = Convert.ToInt32(codEmpr);
             funcionarioDTO.CodFunc = Convert.ToInt32(codFunc);

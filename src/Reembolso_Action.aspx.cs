@@ -339,7 +339,7 @@ namespace Torrinia
             }
         }
 
-        private static bool ExtensaoCorrespondeAoFormato(string extensao, System.Drawing.Imaging.ImageFormat formato)
+        internal static bool ExtensaoCorrespondeAoFormato(string extensao, System.Drawing.Imaging.ImageFormat formato)
         {
             if (string.IsNullOrEmpty(extensao))
                 return false;

@@ -22,7 +22,7 @@ namespace Torrinia
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            codEmpr = Convert.ToInt32(Session["CodEmpr"].ToString());
+            codEmpr = Convert.ToInt32(Session["CodEmpr"]);
             codPerfil = Convert.ToInt32(Session["CodPerfil"]);
             //Recupera o código do motivo de tarefa que será alterado
             if (Request.QueryString["id"] != null)
@@ -65,7 +65,8 @@ namespace Torrinia
             TarefaMotivoDTO tarefaMotivoDTO = new TarefaMotivoDTO();
             tarefaMotivoDTO.CodTarefaMotivo = codTarefaMotivo;
 
-            tarefaMotivoDTO = tarefaMotivoBLL.RetornarTodosTarefaMotivo(tarefaMotivoDTO, configuracaoDTO)[0];
+            System.Collections.Generic.List<TarefaMotivoDTO> lista = tarefaMotivoBLL.RetornarTodosTarefaMotivo(tarefaMotivoDTO, configuracaoDTO);
+            tarefaMotivoDTO = lista.Count > 0 ? lista[0] : new TarefaMotivoDTO();
 
             txtDescricao.Text = tarefaMotivoDTO.Descricao;
             ddTarefaMotivoAtivo.SelectedValue = tarefaMotivoDTO.Ativo.ToString();

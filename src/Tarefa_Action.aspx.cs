@@ -130,6 +130,19 @@ namespace Torrinia
                     string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + fileUpload.FileName.Substring(fileUpload.FileName.Length - 4);
                     anexoDTO.NomeDocumento = nomeArquivo.Trim();
                     anexoDTO.UrlDoc = anexo + nomeArquivo;
+                    try
+                    {
+                        using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fileUpload.FileContent))
+                        {
+                            if (!Reembolso_Action.ExtensaoCorrespondeAoFormato(System.IO.Path.GetExtension(fileUpload.FileName), enviada.RawFormat))
+                                throw new ArgumentException();
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
+                    }
+                    fileUpload.FileContent.Position = 0;
                     fileUpload.SaveAs(anexoDTO.UrlDoc);
                     using (System.Drawing.Image i = System.Drawing.Image.FromFile(anexoDTO.UrlDoc))
                     {
@@ -253,7 +266,14 @@ namespace Torrinia
 
         protected void txtDataCadastro_TextChanged(object sender, EventArgs e)
         {
-            ChecarData();
+            try
+            {
+                ChecarData();
+            }
+            catch (Exception ex)
+            {
+                Help.MostrarMensagem(ref pnlAviso, ref lblAviso, ex.Message, true);
+            }
         }
 
         private bool ChecarData()
@@ -261,7 +281,7 @@ namespace Torrinia
             if (!string.IsNullOrEmpty(txtDataCadastro.Text.Trim()))
             {
                 DateTime data = Convert.ToDateTime(txtDataCadastro.Text.Trim() + " " + ddlHora.SelectedValue.ToString() + ":" + ddlMinuto.SelectedValue.ToString());
-                if (data < DateTime.Now)
+                if (data.Date < DateTime.Today)
                 {
                     Help.MostrarMensagem(ref pnlAviso, ref lblAviso, "A data da tarefa não pode ser anterior ao dia de hoje!", true);
                     return false;
@@ -271,10 +291,10 @@ namespace Torrinia
             return false;
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static object RetornarRotas(string codFunc, string codTarefa, string codCli, string codEmpr)
         {
-            int _codEmpr = Convert.ToInt32(codEmpr);
+            int _codEmpr = Utils.EmpresaDaSessao(codEmpr);
             int _codFunc = Convert.ToInt32(codFunc);
             int _codTarefa = Convert.ToInt32(codTarefa);
             int _codCli = Convert.ToInt32(codCli);
@@ -309,9 +329,9 @@ namespace Torrinia
 
             funcionarioDTO.CodEmpr = _codEmpr;
             if (_codFunc == 0)
-                funcionarioDTO.CodFunc = _codFunc;
-            else
                 funcionarioDTO.CodFunc = tarefaDTO.CodFunc;
+            else
+                funcionarioDTO.CodFunc = _codFunc;
 
             FuncionarioBLL funcionarioBLL = new FuncionarioBLL();
             funcionarioDTO = funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)[0];
@@ -359,7 +379,7 @@ namespace Torrinia
 
             if (codTarefa > 0)
             {
-                tarefaBLL.DeletarTarefa(new TarefaDTO() { CodTarefa = codTarefa }, configuracaoDTO);
+                tarefaBLL.DeletarTarefa(new TarefaDTO() { CodTarefa = codTarefa, CodEmpr = codEmpr }, configuracaoDTO);
                 Response.Redirect("Tarefa_Action.aspx");
             }
         }
@@ -438,11 +458,11 @@ namespace Torrinia
 
                 string arquivo = CriarPasta(System.Configuration.ConfigurationManager.AppSettings["OrdemServico"].ToString());
                 string nomeArquivo = "Torrinia-Ordem-Servico-" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".pdf";
-                iTextSharp.text.pdf.PdfWriter.GetInstance(document, new System.IO.FileStream(arquivo + nomeArquivo, System.IO.FileMode.Create));
                 iTextSharp.text.pdf.PdfPTable cabecalho = Cabecalho();
                 iTextSharp.text.pdf.PdfPTable detalheDTO = Conteudo(tarefaDTO);
                 iTextSharp.text.pdf.PdfPTable itens = Itens(tarefaDTO);
                 iTextSharp.text.pdf.PdfPTable rodape = Rodape();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(document, new System.IO.FileStream(arquivo + nomeArquivo, System.IO.FileMode.Create));
 
                 document.Open();
                 document.AddAuthor("Torrinia");

@@ -46,9 +46,12 @@ namespace Torrinia
 
                         if (lstfilter.Count > 0)
                         {
-                            codFuncGestor = lstfilter[0].CodFunc;
-                            funcionarioDTO.CodGestorFunc = codFuncGestor;
-                            lstfilter = lstfilter.Concat(funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)).ToList();
+                            foreach (FuncionarioDTO direto in lstfilter.ToList())
+                            {
+                                codFuncGestor = direto.CodFunc;
+                                funcionarioDTO.CodGestorFunc = codFuncGestor;
+                                lstfilter = lstfilter.Concat(funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)).ToList();
+                            }
                             if (lstfilter.Count>0)
                                 lstFuncionarioDTO = lstfilter;
                         }

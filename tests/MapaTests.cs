@@ -57,11 +57,28 @@ namespace Torrinia.Tests
             Assert.Contains("value=\"" + codTecnico + "\"", navegador.Html);
             Assert.DoesNotContain("value=\"" + outro + "\"", navegador.Html);
 
-            navegador = LoginTests.Entrar(tecnico).Abrir("MapaClientes.aspx");
-            Assert.Matches("<select [^>]*disabled=\"disabled\"[^>]*_ddlFuncionario\"", navegador.Html);
-            Assert.Contains("<option selected=\"selected\" value=\"" + codTecnico + "\">", navegador.Html);
-            var funcionarios = Json(navegador, "RetornarFuncionarios", $"{{\"codEmpr\":\"{empr}\"}}");
+            var doTecnico = LoginTests.Entrar(tecnico).Abrir("MapaClientes.aspx");
+            Assert.Matches("<select [^>]*disabled=\"disabled\"[^>]*_ddlFuncionario\"", doTecnico.Html);
+            Assert.Contains("<option selected=\"selected\" value=\"" + codTecnico + "\">", doTecnico.Html);
+            navegador.Abrir("MapaClientes.aspx");
+            var funcionarios = Json(doTecnico, "RetornarFuncionarios", $"{{\"codEmpr\":\"{empr}\"}}");
             Assert.Equal(codTecnico, string.Join("|", funcionarios.EnumerateArray().Select(h => h.GetProperty("CodFunc").GetInt32())));
+            Assert.DoesNotContain("\"d\"", doTecnico.Json("MapaClientes.aspx", "RetornarClientes", "{\"codEmpr\":\"1\"}"));
+        }
+
+        [Fact]
+        public void SupervisorVeNoMapaOsSubordinadosDeTodosOsDiretos()
+        {
+            string empr = Banco.CriarEmpresa("EMPRESA MAPA", "MAPA");
+            var (supervisor, equipe) = TarefaTests.Equipe(empr);
+            TarefaTests.Cliente(empr);
+            foreach (string codFunc in equipe)
+                Ponto(codFunc, "now()", "-1,0");
+            var navegador = LoginTests.Entrar(supervisor).Abrir("MapaClientes.aspx");
+            foreach (string codFunc in equipe)
+                Assert.Contains("value=\"" + codFunc + "\"", navegador.Html);
+            var pares = Json(navegador, "RetornarClientesFuncionarios", $"{{\"codEmpr\":\"{empr}\"}}");
+            Assert.Equal(equipe.OrderBy(c => c), pares.EnumerateArray().Select(p => p.GetProperty("ClienteFuncionario").GetProperty("Funcionario").GetProperty("CodFunc").GetInt32().ToString()).OrderBy(c => c));
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Torrinia.Tests
         }
 
         [Fact]
-        public void DataPassadaERecusada()
+        public void DataAnteriorAHojeERecusadaEDataInvalidaAvisada()
         {
             string cli = Cliente(), descricao = "PASSADA " + Guid.NewGuid().ToString("N");
             var navegador = new Navegador().Entrar();
@@ -83,6 +83,30 @@ namespace Torrinia.Tests
             Assert.Null(navegador.Redirecionamento);
             Assert.Equal("A data da tarefa não pode ser anterior ao dia de hoje!", navegador.Valor("lblAviso"));
             Assert.Equal("0", Banco.Consultar($"select count(*) from tarefa where descricaotarefa = '{descricao}'"));
+
+            navegador.Enviar(new() { { "txtDataCadastro", DateTime.Today.ToString("dd/MM/yyyy") }, { "ddlHora", "00" }, { "ddlMinuto", "00" } }, "btnSalvar");
+            Assert.Equal("/Torrinia/Tarefas.aspx", navegador.Redirecionamento);
+
+            navegador.Abrir("Tarefa_Action.aspx").Enviar(new() { { "txtDataCadastro", "31/02/2031" } }, eventTarget: "txtDataCadastro");
+            Assert.Equal(System.Net.HttpStatusCode.OK, navegador.Resposta.StatusCode);
+            Assert.NotEmpty(navegador.Valor("lblAviso"));
+        }
+
+        [Fact]
+        public void ArquivoQueNaoEImagemNaoEGravadoETarefaDeOutraEmpresaNaoEExcluida()
+        {
+            string cli = Cliente();
+            var navegador = new Navegador().Entrar();
+            navegador.Abrir("Tarefa_Action.aspx");
+            navegador.Arquivos["fileUpload"] = ("nota.txt", System.Text.Encoding.ASCII.GetBytes("texto"));
+            navegador.Enviar(new() { { "txtDescricao", "COM TEXTO" }, { "ddlCliente", cli }, { "txtDataCadastro", Amanha } }, "btnSalvar");
+            Assert.Equal("Formato de arquivo não permitido. Envie uma imagem.", navegador.Valor("lblAviso"));
+            Assert.Empty(Directory.GetFiles(Path.Combine(Raiz, "src/Anexos"), "*.txt"));
+
+            string empr = Banco.CriarEmpresa("OUTRA TAREFA", "OUTRA"), cod = Tarefa(Banco.CodFunc(LoginTests.CriarUsuario(5, empr)), Cliente(empr), "now()");
+            navegador.Abrir("Tarefa_Action.aspx?id=" + cod).Enviar(new() { { "txtDescricao", "ALTERADA" }, { "ddlCliente", cli }, { "txtDataCadastro", Amanha } }, "btnSalvar");
+            navegador.Abrir("Tarefa_Action.aspx?id=" + cod).Enviar(new(), "btnExcluir");
+            Assert.Equal("TAREFA|" + empr, Banco.Consultar($"select descricaotarefa || '|' || codempr from tarefa where codtarefa = {cod}"));
         }
 
         [Fact]
@@ -125,7 +149,9 @@ namespace Torrinia.Tests
                 Tarefa(codFunc, Cliente("1", "-23," + i, "-46," + i), $"current_date + time '0{i}:00'");
             Tarefa(codFunc, Cliente("1", "-1,0", "-1,0"), "current_date + interval '1 day'");
 
-            string json = new Navegador().Json("Tarefa_Action.aspx", "RetornarRotas", $"{{\"codFunc\":\"{codFunc}\",\"codTarefa\":\"0\",\"codCli\":\"0\",\"codEmpr\":\"1\"}}");
+            string corpo = $"{{\"codFunc\":\"{codFunc}\",\"codTarefa\":\"0\",\"codCli\":\"0\",\"codEmpr\":\"1\"}}";
+            Assert.DoesNotContain("Latitude", new Navegador().Json("Tarefa_Action.aspx", "RetornarRotas", corpo));
+            string json = LoginTests.Entrar(login).Json("Tarefa_Action.aspx", "RetornarRotas", corpo);
             var pontos = Regex.Matches(json, "\"Latitude\":\"([^\"]*)\",\"Longitude\":\"([^\"]*)\"").Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).ToList();
             var esperados = new List<string> { "-10.1 -20.1" };
             esperados.AddRange(Enumerable.Range(1, 8).Select(i => $"-23.{i} -46.{i}"));
@@ -138,11 +164,39 @@ namespace Torrinia.Tests
         {
             string login = LoginTests.CriarUsuario(4), codFunc = Banco.CodFunc(login), sub = Banco.CodFunc(LoginTests.CriarUsuario(5)), outro = Banco.CodFunc(LoginTests.CriarUsuario(5));
             Banco.Consultar($"update funcionario set codgestorfunc = {codFunc} where codfunc = {sub}");
+            string cli = Cliente(), daEquipe = Tarefa(sub, cli, "now()"), alheia = Tarefa(outro, cli, "now()");
             var navegador = LoginTests.Entrar(login).Abrir("Tarefas.aspx");
             Assert.Contains("value=\"" + sub + "\"", navegador.Html);
             Assert.DoesNotContain("value=\"" + outro + "\"", navegador.Html);
             navegador.Enviar(new() { { "ddlPerfil", sub } }, "btnIncluir");
             Assert.Equal("/Torrinia/Tarefa_Action.aspx", navegador.Redirecionamento);
+
+            Assert.Contains("Tarefa_Action.aspx?id=" + daEquipe + "'", navegador.Abrir("Calendario.aspx?p=" + sub).Html);
+            Assert.DoesNotContain("Tarefa_Action.aspx?id=" + alheia + "'", navegador.Abrir("Calendario.aspx?p=" + outro).Html);
+        }
+
+        /// <summary>A supervisor (profile 3) over two operators, each over a technician: returns its login and the four codes.</summary>
+        public static (string, string[]) Equipe(string empr)
+        {
+            string supervisor = LoginTests.CriarUsuario(3, empr), gestor = Banco.CodFunc(supervisor);
+            var equipe = new List<string>();
+            foreach (int codPerfil in new[] { 4, 5, 4, 5 })
+            {
+                equipe.Add(Banco.CodFunc(LoginTests.CriarUsuario(codPerfil, empr)));
+                Banco.Consultar($"update funcionario set codgestorfunc = {(codPerfil == 4 ? gestor : equipe[^2])} where codfunc = {equipe[^1]}");
+            }
+            return (supervisor, equipe.ToArray());
+        }
+
+        [Fact]
+        public void SupervisorVeOsSubordinadosDeTodosOsDiretos()
+        {
+            var (supervisor, equipe) = Equipe("1");
+            string segundo = Tarefa(equipe[3], Cliente(), "now()");
+            var navegador = LoginTests.Entrar(supervisor).Abrir("Tarefas.aspx");
+            foreach (string codFunc in equipe)
+                Assert.Contains("value=\"" + codFunc + "\"", navegador.Html);
+            Assert.Contains("Tarefa_Action.aspx?id=" + segundo + "'", navegador.Abrir("Calendario.aspx").Html);
         }
 
         [Fact]

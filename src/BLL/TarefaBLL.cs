@@ -47,22 +47,23 @@ namespace Torrinia.BLL
                 Parametros(tarefa)));
         }
 
+        // only a task of the company tarefa.CodEmpr is changed
         public void AtualizarTarefa(TarefaDTO tarefa, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config,
                 @"update tarefa set codcli = @codCli, codfunc = @codFunc, descricaotarefa = @descricaoTarefa,
                          observacoes = @observacoes, dthrcadtarefa = @dtHrCadTarefa
-                   where codtarefa = @codTarefa",
+                   where codtarefa = @codTarefa and codempr = @codEmpr",
                 Parametros(tarefa));
         }
 
-        // the task's attachments go with it
+        // the task of the company tarefa.CodEmpr; its attachments go with it
         public void DeletarTarefa(TarefaDTO tarefa, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config,
-                @"with anexos as (delete from anexotarefa where codtarefa = @codTarefa)
-                  delete from tarefa where codtarefa = @codTarefa",
-                new { codTarefa = tarefa.CodTarefa });
+                @"with anexos as (delete from anexotarefa where codtarefa in (select codtarefa from tarefa where codtarefa = @codTarefa and codempr = @codEmpr))
+                  delete from tarefa where codtarefa = @codTarefa and codempr = @codEmpr",
+                new { codTarefa = tarefa.CodTarefa, codEmpr = tarefa.CodEmpr });
         }
 
         private static object Parametros(TarefaDTO t)

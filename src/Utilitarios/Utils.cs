@@ -1,3 +1,5 @@
+using System;
+using System.Web;
 using Torrinia.DTO;
 
 namespace Torrinia.Utilitarios
@@ -9,6 +11,15 @@ namespace Torrinia.Utilitarios
         {
             config.TipoBanco = 1;
             config.TipoConexao = 2;
+        }
+
+        // a page method's company: only the signed-in user's (Session["CodEmpr"]) is answered, any other is refused
+        public static int EmpresaDaSessao(string codEmpr)
+        {
+            object sessao = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["CodEmpr"];
+            if (sessao == null || sessao.ToString() != codEmpr)
+                throw new UnauthorizedAccessException("Acesso negado a esta empresa.");
+            return Convert.ToInt32(codEmpr);
         }
     }
 }
