@@ -26,6 +26,8 @@ namespace Torrinia
 
                 codPerfil = Convert.ToInt32(Session["CodPerfil"].ToString());
                 codFunc = Convert.ToInt32(Session["CodFunc"]);
+                if (codPerfil != 1 && codEmpr != Convert.ToInt32(Session["CodEmpr"]))
+                    Response.Redirect("Empresa.aspx");
 
                 if (!IsPostBack)
                 {
@@ -198,6 +200,8 @@ namespace Torrinia
                 ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
                 utils.PopularDadosConfiguracao(configuracaoDTO);
 
+                if (codEmpr == 0)
+                    throw new InvalidOperationException("Salve a empresa antes de testar o e-mail.");
                 EmpresaDTO empresaDTO = new EmpresaDTO();
                 empresaDTO.CodEmpr = codEmpr;
                 EmpresaBLL empresaBLL = new EmpresaBLL();

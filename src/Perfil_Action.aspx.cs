@@ -25,6 +25,9 @@ namespace Torrinia
         {
             try
             {
+                if (Convert.ToInt32(Session["CodPerfil"]) != 1)
+                    Response.Redirect("Perfils.aspx");
+
                 if (Request.QueryString["id"] != null)
                     codPerfil = Convert.ToInt32(Request.QueryString["id"].ToString());
 

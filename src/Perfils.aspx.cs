@@ -112,7 +112,7 @@ namespace Torrinia
         {
             try
             {
-                if (codPerfil == 5)
+                if (codPerfil != 1)
                 {
                     Help.MostrarMensagem(ref pnlAviso, ref lblAviso, "Você não possui permissão para a exclusão!", false);
                     return;
@@ -157,6 +157,8 @@ namespace Torrinia
         //
         protected void btnPesquisar_Click(object sender, EventArgs e)
         {
+            if (codPerfil != 1)
+                return;
 
             this.PreencherGridViewPesquisa();
             grdPerfils.DataBind();

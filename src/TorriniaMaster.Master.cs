@@ -79,6 +79,8 @@ namespace Torrinia
             if (nomePagina.Contains("_Action"))
             {
                 nomePagina = nomePagina.Replace("_Action", "");
+                if (!System.IO.File.Exists(Server.MapPath(nomePagina)))
+                    nomePagina = nomePagina.Replace("TipoCliente", "TiposCliente").Replace(".aspx", "s.aspx");
             }
 
             Response.Redirect(nomePagina.Trim()); 

@@ -24,6 +24,8 @@ namespace Torrinia
                 codPerfil = Convert.ToInt32(Session["CodPerfil"]);
                 if (Request.QueryString["id"] != null)
                     codFunc = Convert.ToInt32(Request.QueryString["id"].ToString());
+                if (codFunc != 0 && !FuncionarioPermitido())
+                    Response.Redirect("Usuarios.aspx");
 
                 if (!IsPostBack)
                 {
@@ -135,6 +137,24 @@ namespace Torrinia
             DropDownLists.PopularDropDopwnList(ddlCargo, perfilBLL.RetornarTodosCargos(new CargoDTO(), configuracaoDTO), "", "CodCargo", "NomeCargo");
         }
 
+        // o funcionário deve ser um dos que Usuarios.aspx lista para o usuário: os da empresa, os subordinados do supervisor, o próprio operador
+        private bool FuncionarioPermitido()
+        {
+            Utils utilitarios = new Utils();
+            ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
+            utilitarios.PopularDadosConfiguracao(configuracaoDTO);
+
+            FuncionarioDTO funcionarioDTO = new FuncionarioDTO();
+            funcionarioDTO.CodEmpr = codEmpr;
+            funcionarioDTO.CodFunc = codFunc;
+            if (codPerfil == 3)
+                funcionarioDTO.CodGestorFunc = Convert.ToInt32(Session["CodFunc"]);
+            else if (codPerfil == 4 && codFunc != Convert.ToInt32(Session["CodFunc"]))
+                return false;
+
+            return new FuncionarioBLL().RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO).Count > 0;
+        }
+
         private void CarregarDados()
         {
             FuncionarioBLL funcionarioBLL = new FuncionarioBLL();
@@ -157,7 +177,6 @@ namespace Torrinia
             txtCelular.Text = Help.FormartarTelefone(funcionarioDTO.Tel1Func);
             ddlPergil.SelectedValue = funcionarioDTO.Usuario.Perfil.CodPerfil.ToString();
             txtEmail.Text = funcionarioDTO.Usuario.LoginUsu;
-            txtSenha.Attributes["value"] = funcionarioDTO.Usuario.SenhaUsu.Trim();
             hfCodUsu.Value = funcionarioDTO.Usuario.CodUsu.ToString();
             txtLogradouroInicial.Text = funcionarioDTO.Usuario.LogradouroIni;
             txtLatitudeIni.Text = funcionarioDTO.Usuario.LatitudeLogIni;

@@ -74,7 +74,7 @@ namespace Torrinia
                 configuracaoDTO.CodUsu = !string.IsNullOrEmpty(lblCodUsu.Text) ? Convert.ToInt32(lblCodUsu.Text) : 0;
                 funcionarioBLL.DeletarFuncionario(funcionarioDTO, configuracaoDTO);
 
-                if (!string.IsNullOrEmpty(configuracaoDTO.Erro)) { }
+                if (!string.IsNullOrEmpty(configuracaoDTO.Erro)) { Help.MostrarMensagem(ref pnlAviso, ref lblAviso, configuracaoDTO.Erro, true); }
                 else
                     CarregarDados();
             }

@@ -98,6 +98,7 @@ namespace Torrinia.Tests
             navegador.Enviar(new() { { "txtRazaoSocial", "RAZAO NOVA" }, { "ckbMatriz", "on" }, { "ckbEmpresaAtual", "on" } }, "btnSalvar");
             Assert.EndsWith("/Empresa.aspx", navegador.Redirecionamento);
             Assert.Equal($"RAZAO NOVA|5|1|{cod}", Banco.Consultar($"select concat_ws('|', razaoempr, qtdusers, flagativoempr, codemprmatriz) from empresa where codempr = {cod}"));
+            Assert.Equal("/Torrinia/Empresa.aspx", navegador.Abrir("Empresa_Action.aspx?id=1").Redirecionamento);
         }
 
         [Fact]

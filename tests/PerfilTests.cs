@@ -40,6 +40,10 @@ namespace Torrinia.Tests
             navegador.Abrir("Perfils.aspx");
             Assert.DoesNotContain("<td>ADMINISTRADOR</td>", navegador.Html);
             Assert.DoesNotContain("btnIncluir", navegador.Html);
+
+            navegador.Enviar(new() { { "txtPesquisar", "" } }, "btnPesquisar");
+            Assert.DoesNotContain("<td>ADMINISTRADOR</td>", navegador.Html);
+            Assert.EndsWith("/Perfils.aspx", navegador.Abrir("Perfil_Action.aspx?id=1").Redirecionamento);
         }
     }
 }

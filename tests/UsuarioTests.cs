@@ -36,11 +36,14 @@ namespace Torrinia.Tests
             var navegador = Entrar(supervisor).Abrir("Usuarios.aspx");
             Assert.Equal(1, Linhas(navegador));
             Assert.Contains("<td>FUNCIONARIO " + operador + "</td>", navegador.Html);
+            Assert.Null(navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(operador)).Redirecionamento);
+            Assert.Equal("/Torrinia/Usuarios.aspx", navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(outro)).Redirecionamento);
 
             navegador = Entrar(outro).Abrir("Usuarios.aspx");
             Assert.Equal(1, Linhas(navegador));
             Assert.Contains("<td>FUNCIONARIO " + outro + "</td>", navegador.Html);
             Assert.DoesNotContain("btnIncluir", navegador.Html);
+            Assert.Equal("/Torrinia/Usuarios.aspx", navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(supervisor)).Redirecionamento);
         }
 
         [Fact]
@@ -120,7 +123,7 @@ namespace Torrinia.Tests
 
             navegador.Abrir("Usuario_Action.aspx?id=" + Banco.CodFunc(operador));
             Assert.Equal(operador, navegador.Valor("txtEmail"));
-            Assert.Equal(Senha, navegador.Valor("txtSenha"));
+            Assert.Equal("", navegador.Valor("txtSenha"));
             Assert.Equal("4", navegador.Valor("ddlPergil"));
             Assert.Equal(Banco.CodFunc(supervisor), navegador.Valor("ddlSupervisor"));
             Assert.DoesNotContain(EmpresaDaPagina, navegador.Html);

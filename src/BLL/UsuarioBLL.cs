@@ -35,7 +35,7 @@ namespace Torrinia.BLL
                 new { codUsu = filtro.CodUsu, codEmpr = filtro.CodEmpr });
         }
 
-        // the password is stored as typed: the edit page shows it back
+        // the password is stored as typed
         public void InserirUsuario(UsuarioDTO usuario, ConfiguracaoDTO config)
         {
             config.CodUsu = Convert.ToInt32(ConexaoBanco.Escalar(config,
@@ -47,10 +47,11 @@ namespace Torrinia.BLL
                 Parametros(usuario)));
         }
 
+        // an empty password keeps the stored one (the edit page does not show it)
         public void AlterarDadosUsuario(UsuarioDTO usuario, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config,
-                @"update usuario set codperfil = @codPerfil, loginusu = @login, senhausu = @senha, dthrultimaatualizacao = now(),
+                @"update usuario set codperfil = @codPerfil, loginusu = @login, senhausu = coalesce(nullif(@senha, ''), senhausu), dthrultimaatualizacao = now(),
                          logradouroini = @logradouroIni, logradourofim = @logradouroFim, latitudelogini = @latitudeIni,
                          longitudelogini = @longitudeIni, latitudelogfim = @latitudeFim, longitudelogfim = @longitudeFim
                    where codusu = @codUsu",
