@@ -167,14 +167,14 @@ namespace Torrinia
         }
 
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public static Object RetornarCliente(string codCli, string codEmpr)
         {
             Utils utils = new Utils();
             var configuracaoDTO = new ConfiguracaoDTO();
             utils.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodCli = Convert.ToInt32(codCli);
-            configuracaoDTO.CodEmpr = Convert.ToInt32(codEmpr);
+            configuracaoDTO.CodEmpr = Utils.EmpresaDaSessao(codEmpr);
 
             ClienteBLL clienteBLL = new ClienteBLL();
             var clienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO).ToList()[0];

@@ -89,6 +89,8 @@ namespace Torrinia
                 clienteBLL.DeletarCliente(clienteDTO, configuracaoDTO);
                 if (string.IsNullOrEmpty(configuracaoDTO.Erro))
                     CarregarDados();
+                else
+                    Help.MostrarMensagem(ref pnlAviso, ref lblAviso, configuracaoDTO.Erro, true);
 
 
             }

@@ -98,6 +98,7 @@ namespace Torrinia
                 despesaBLL.DeletarDespesa(despesaDTO, configuracaoDTO);
                 if (!string.IsNullOrEmpty(configuracaoDTO.Erro))
                 {
+                    Help.MostrarMensagem(ref pnlAviso, ref lblAviso, configuracaoDTO.Erro, true);
                 }
 
                 else
@@ -105,8 +106,9 @@ namespace Torrinia
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Help.MostrarMensagem(ref pnlAviso, ref lblAviso, ex.Message, true);
             }
         }
 

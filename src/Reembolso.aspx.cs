@@ -100,6 +100,7 @@ namespace Torrinia
                 reembolsoBLL.DeletarReembolsoDespesa(new ReembolsoDespesaDTO(),config);
                 if (!String.IsNullOrEmpty(config.Erro))
                 {
+                    Help.MostrarMensagem(ref pnlAviso, ref lblAviso, config.Erro, true);
                     return;
                 }
                 else
@@ -239,6 +240,17 @@ namespace Torrinia
             {
                 funcDTO.CodFunc = codFunc;
                 config.HasManyFunc = false;
+            }
+            else if (codPerfil == 2 || codPerfil == 3)
+            {
+                config.HasManyFunc = true;
+
+                FuncionarioDTO func = new FuncionarioDTO();
+                func.CodEmpr = codEmpr;
+                func.CodGestorFunc = codFunc;
+                FuncionarioBLL funcBLL = new FuncionarioBLL();
+                config.ListCodFunc = funcBLL.RetornarTodosFuncionarios(func, config).Select(f => f.CodFunc).ToList();
+                config.ListCodFunc.Add(codFunc);
             }
 
             ReembolsoDespesaBLL reembolsoBLL = new ReembolsoDespesaBLL();

@@ -308,7 +308,7 @@ namespace Torrinia
                     fuArquivo.FileContent.Position = 0;
 
                     string dir = ConfigurationManager.AppSettings["Anexos"].ToString();
-                    string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + fuArquivo.FileName.Substring(fuArquivo.FileName.Length - 4);
+                    string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(fuArquivo.FileName);
 
                     anexoTarefaDTO.NomeDocumento = nomeArquivo.Trim();
                     anexoTarefaDTO.UrlDoc = dir + nomeArquivo;
@@ -376,16 +376,16 @@ namespace Torrinia
             reembolsoDespesasDTO.FlagAutorizado = Convert.ToInt32(ddlDespesaAtivo.SelectedValue);
             reembolsoDespesasDTO.Pago = Convert.ToInt32(cmbPago.SelectedValue);
 
-            if (reembolsoDespesasDTO.Pago == 1)
+            if (reembolsoDespesasDTO.Pago == 1 && !lblDataPago.Text.Equals(""))
             {
                 Utils utils = new Utils();
                 ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
                 utils.PopularDadosConfiguracao(configuracaoDTO);
                 FuncionarioBLL funcionarioBLL = new FuncionarioBLL();
-                txtLogs.Text = lblDataPago.Text + " - Despesa Paga. Autorizada por " + funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)[0].NomeFunc;
+                reembolsoDespesasDTO.LogAcoes = (txtLogs.Text.Equals("") ? "" : txtLogs.Text + Environment.NewLine) + lblDataPago.Text + " - Despesa Paga. Autorizada por " + funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)[0].NomeFunc;
             }
             funcionarioDTO.CodFunc = Convert.ToInt32(hfCodFunc.Value);
-            reembolsoDespesasDTO.LogAcoes = txtLogs.Text;
+            reembolsoDespesasDTO.LogAcoes = reembolsoDespesasDTO.LogAcoes ?? txtLogs.Text;
         }
 
         protected void cmbPago_SelectedIndexChanged(object sender, EventArgs e)
@@ -413,9 +413,9 @@ namespace Torrinia
                     if (!string.IsNullOrEmpty(consulta.UrlDoc))
                     {
                         if (HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString().Equals("::1"))
-                            image += "<a href=\"/Anexos/" + consulta.UrlDoc.Substring(consulta.UrlDoc.Length - 21) + "\" target=\"_blank\"><img src=\"/Anexos/" + consulta.UrlDoc.Substring(consulta.UrlDoc.Length - 21) + "\" width=\"200px\" /></a><br />";
+                            image += "<a href=\"/Anexos/" + Path.GetFileName(consulta.UrlDoc) + "\" target=\"_blank\"><img src=\"/Anexos/" + Path.GetFileName(consulta.UrlDoc) + "\" width=\"200px\" /></a><br />";
                         else
-                            image += "<a href=\"/Torrinia/Anexos/" + consulta.UrlDoc.Substring(consulta.UrlDoc.Length - 21) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + consulta.UrlDoc.Substring(consulta.UrlDoc.Length - 21) + "\" width=\"200px\" /></a><br />";                            
+                            image += "<a href=\"/Torrinia/Anexos/" + Path.GetFileName(consulta.UrlDoc) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + Path.GetFileName(consulta.UrlDoc) + "\" width=\"200px\" /></a><br />";                            
                     }
                     else
                     {

@@ -48,8 +48,9 @@ namespace Torrinia
                     MontaRelatorio(relatorioDTO);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Help.MostrarMensagem(ref pnlAviso, ref lblAviso, ex.Message, true);
             }
         }
 

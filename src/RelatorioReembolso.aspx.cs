@@ -51,7 +51,7 @@ namespace Torrinia
             context.Items.Add("DataInicial", txtDataInicial.Text);
             context.Items.Add("DataFinal", txtDataFinal.Text);
 
-            if (codPerfil == 1)
+            if (codPerfil == 1 || (codPerfil <= 4 && !ddlFuncionario.SelectedValue.Equals("0")))
                 codUsuario = ddlFuncionario.SelectedValue;
             else
                 codUsuario = codFunc.ToString();

@@ -3,6 +3,7 @@
     <asp:MultiView ID="multiview" runat="server">
         <asp:View ID="view" runat="server">
             <h1>Relatório de tarefas</h1>
+            <asp:Panel ID="pnlAviso" runat="server" Visible="false"><asp:Label ID="lblAviso" runat="server" /></asp:Panel>
             <asp:HiddenField ID="hfDataInicial" runat="server" />
             <asp:HiddenField ID="hfDataFinal" runat="server" />
             <asp:HiddenField ID="hfCodEmpr" runat="server" />

@@ -49,8 +49,9 @@ namespace Torrinia
                     MontarRelatorio(relatorioDTO);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Help.MostrarMensagem(ref pnlAviso, ref lblAviso, ex.Message, true);
             }
         }
 

@@ -4,6 +4,8 @@ namespace Torrinia
     {
         protected global::System.Web.UI.WebControls.MultiView multiview;
         protected global::System.Web.UI.WebControls.View view;
+        protected global::System.Web.UI.WebControls.Panel pnlAviso;
+        protected global::System.Web.UI.WebControls.Label lblAviso;
         protected global::System.Web.UI.WebControls.HiddenField hfDataInicial;
         protected global::System.Web.UI.WebControls.HiddenField hfDataFinal;
         protected global::System.Web.UI.WebControls.HiddenField hfCodEmpr;

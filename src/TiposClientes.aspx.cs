@@ -71,6 +71,8 @@ namespace Torrinia
 
                 if (string.IsNullOrEmpty(configuracaoDTO.Erro))
                     CarregarDados();
+                else
+                    Help.MostrarMensagem(ref pnlAviso, ref lblAviso, configuracaoDTO.Erro, true);
             }
             catch (Exception ex)
             {

@@ -108,6 +108,12 @@ namespace Torrinia.Tests
             string json = navegador.Json("Cliente_Action.aspx", "RetornarCliente", "{\"codCli\":\"" + codCli + "\",\"codEmpr\":\"" + codEmpr + "\"}");
             Assert.Contains("\"CodCli\":" + codCli + ",\"CodEmpr\":" + codEmpr, json);
             Assert.Contains("\"NReduzCli\":\"CLI 01\"", json);
+
+            string outra = Banco.CriarEmpresa("OUTRA EMPRESA", "OUTRA");
+            CriarClientes(outra, 1);
+            string outroCli = Banco.Consultar($"select codcli from cliente where codempr = {outra}");
+            json = navegador.Json("Cliente_Action.aspx", "RetornarCliente", "{\"codCli\":\"" + outroCli + "\",\"codEmpr\":\"" + outra + "\"}");
+            Assert.DoesNotContain("NReduzCli", json);
         }
     }
 }

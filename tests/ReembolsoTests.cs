@@ -29,8 +29,13 @@ namespace Torrinia.Tests
             CriarDespesa(empr, Banco.CodFunc(operador), alimentacao, "DO OPERADOR");
             CriarDespesa(empr, Banco.CodFunc(outro), alimentacao, "DE OUTRO");
 
-            string html = LoginTests.Entrar(gerente).Abrir("Reembolso.aspx").Html;
+            var navegador = LoginTests.Entrar(gerente).Abrir("Reembolso.aspx");
+            string html = navegador.Html;
             Assert.Contains("DO GERENTE", html);
+            Assert.Contains("DO OPERADOR", html);
+            Assert.DoesNotContain("DE OUTRO", html);
+
+            html = navegador.Enviar(new() { { "txtPesquisar", "o" } }, "btnPesquisar").Html;
             Assert.Contains("DO OPERADOR", html);
             Assert.DoesNotContain("DE OUTRO", html);
 
@@ -86,6 +91,7 @@ namespace Torrinia.Tests
             Assert.Equal($"{Banco.CodFunc(login)}|15|10|2025-03-10 00:00:00|VISITA|1|0",
                 Banco.Consultar($"select codfunc, valordespesa, qtdkm, dthrcadreembolsodespesa, observacao, flagautorizado, pago from reembolsodespesa where codreembolsodespesa = {id}"));
 
+            Banco.Consultar($"update reembolsodespesa set logacoes = 'CRIADA' where codreembolsodespesa = {id}");
             navegador.Abrir("Reembolso_Action.aspx?id=" + id);
             Assert.Equal("10,00", navegador.Valor("txtKilometragem"));
             Assert.Equal("VISITA", navegador.Valor("txtObservacaoDespesa"));
@@ -93,8 +99,12 @@ namespace Torrinia.Tests
             string dataPago = navegador.Valor("lblDataPago");
             navegador.Enviar(new() { { "txtObservacaoDespesa", "VISITA PAGA" } }, "btnSalvar");
             Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
-            Assert.Equal($"1|VISITA PAGA|{dataPago} - Despesa Paga. Autorizada por FUNCIONARIO {login}",
-                Banco.Consultar($"select pago, observacao, logacoes from reembolsodespesa where codreembolsodespesa = {id}"));
+            string log = $"CRIADA\n{dataPago} - Despesa Paga. Autorizada por FUNCIONARIO {login}";
+            Assert.Equal($"1|VISITA PAGA|{log}", Banco.Consultar($"select pago, observacao, logacoes from reembolsodespesa where codreembolsodespesa = {id}"));
+
+            navegador.Abrir("Reembolso_Action.aspx?id=" + id).Enviar(new(), "btnSalvar");
+            Assert.Equal("/Torrinia/Reembolso.aspx", navegador.Redirecionamento);
+            Assert.Equal(log, Banco.Consultar($"select logacoes from reembolsodespesa where codreembolsodespesa = {id}"));
         }
 
         [Fact]
@@ -139,19 +149,22 @@ namespace Torrinia.Tests
             return navegador.Enviar(new(), "btnInserirAnexo");
         }
 
-        [Fact]
-        public async Task ImagemAnexadaEMostradaAoAbrirDeNovo()
+        [Theory]
+        [InlineData("foto.png")]
+        [InlineData("foto.tiff")]
+        public async Task ImagemAnexadaEMostradaAoAbrirDeNovo(string nomeArquivo)
         {
-            byte[] png = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "../../../../src/Imagens/blank.png"));
-            var navegador = AbrirDespesaComAnexo("foto.png", png, out string id);
+            byte[] imagem = nomeArquivo == "foto.png" ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "../../../../src/Imagens/blank.png"))
+                : Convert.FromBase64String("SUkqAAwAAAAAAAAACwAAAQMAAQAAAAEAAAABAQMAAQAAAAEAAAACAQMABAAAAJYAAAADAQMAAQAAAAEAAAAGAQMAAQAAAAIAAAARAQQAAQAAAAgAAAASAQMAAQAAAAEAAAAVAQMAAQAAAAQAAAAWAQMAAQAAAAQAAAAXAQQAAQAAAAQAAAAcAQMAAQAAAAEAAAAAAAAACAAIAAgACAA=");
+            var navegador = AbrirDespesaComAnexo(nomeArquivo, imagem, out string id);
             Assert.Null(Aviso(navegador));
             string arquivo = Banco.Consultar($"select nomedocumento from anexotarefa where codreembolso = {id}");
-            Assert.Matches("^IMG\\d{14}\\.png$", arquivo);
+            Assert.Matches("^IMG\\d{14}\\" + Path.GetExtension(nomeArquivo) + "$", arquivo);
 
             navegador.Abrir("Reembolso_Action.aspx?id=" + id);
             Assert.Contains("<img src=\"/Torrinia/Anexos/" + arquivo + "\"", navegador.Html);
             navegador.Abrir("Anexos/" + arquivo);
-            Assert.Equal(png, await navegador.Resposta.Content.ReadAsByteArrayAsync());
+            Assert.Equal(imagem, await navegador.Resposta.Content.ReadAsByteArrayAsync());
         }
 
         [Fact]

@@ -61,6 +61,9 @@ namespace Torrinia.Tests
             tabela = Tabela(navegador);
             Assert.Contains("<td>FINALIZADA</td>", tabela);
             Assert.Single(Regex.Matches(tabela, "<td>\\d+</td>"));
+
+            navegador.Abrir("RelatorioTarefa.aspx").Enviar(new() { { "txtDataInicial", "31/02/2025" } }, "btnGerar");
+            Assert.NotEmpty(navegador.Valor("lblAviso"));
         }
 
         [Fact]
@@ -84,6 +87,15 @@ namespace Torrinia.Tests
 
             Exportar(navegador, "Relatório de Reembolso.xls");
             Assert.Contains("<td>NO PERIODO</td>", navegador.Html);
+
+            string gestor = LoginTests.CriarUsuario(4, empr);
+            Banco.Consultar($"update funcionario set codgestorfunc = {Banco.CodFunc(gestor)} where codfunc = {func}");
+            navegador = LoginTests.Entrar(gestor).Abrir("RelatorioReembolso.aspx");
+            navegador.Enviar(new() { { "txtDataInicial", "01/03/2025" }, { "txtDataFinal", "31/03/2025" }, { "ddlFuncionario", func } }, "btnGerar");
+            Assert.Contains("<td>TAMBEM NO PERIODO</td>", Tabela(navegador));
+
+            navegador.Abrir("RelatorioReembolso.aspx").Enviar(new() { { "txtDataInicial", "31/02/2025" } }, "btnGerar");
+            Assert.NotEmpty(navegador.Valor("lblAviso"));
         }
 
         [Fact]

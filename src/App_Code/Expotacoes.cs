@@ -44,7 +44,7 @@ namespace Torrinia.App_Code
                     pagina.Response.End();
                 }
             }
-            catch 
+            catch (System.Threading.ThreadAbortException)
             {
             }
 
