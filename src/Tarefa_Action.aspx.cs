@@ -127,7 +127,7 @@ namespace Torrinia
                 if (fileUpload.HasFile)
                 {
                     string anexo = System.Configuration.ConfigurationManager.AppSettings["Anexos"].ToString();
-                    string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + fileUpload.FileName.Substring(fileUpload.FileName.Length - 4);
+                    string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + System.IO.Path.GetExtension(fileUpload.FileName);
                     anexoDTO.NomeDocumento = nomeArquivo.Trim();
                     anexoDTO.UrlDoc = anexo + nomeArquivo;
                     try
@@ -240,9 +240,9 @@ namespace Torrinia
                     if (!string.IsNullOrEmpty(item.UrlDoc))
                     {
                         if (System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString().Equals("::1"))
-                            teste += "<a href=\"/Anexos/" + item.UrlDoc.Substring(item.UrlDoc.Length - 21) + "\" target=\"_blank\"><img src=\"/Anexos/" + item.UrlDoc.Substring(item.UrlDoc.Length - 21) + "\" width=\"200px\" /></a><br />";
+                            teste += "<a href=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
                         else
-                            teste += "<a href=\"/Torrinia/Anexos/" + item.UrlDoc.Substring(item.UrlDoc.Length - 21) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + item.UrlDoc.Substring(item.UrlDoc.Length - 21) + "\" width=\"200px\" /></a><br />";
+                            teste += "<a href=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
                     }
                     else
                     {

@@ -151,11 +151,11 @@ namespace Torrinia.Tests
 
         [Theory]
         [InlineData("foto.png")]
-        [InlineData("foto.tiff")]
+        [InlineData("foto.jpeg")]
         public async Task ImagemAnexadaEMostradaAoAbrirDeNovo(string nomeArquivo)
         {
             byte[] imagem = nomeArquivo == "foto.png" ? File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "../../../../src/Imagens/blank.png"))
-                : Convert.FromBase64String("SUkqAAwAAAAAAAAACwAAAQMAAQAAAAEAAAABAQMAAQAAAAEAAAACAQMABAAAAJYAAAADAQMAAQAAAAEAAAAGAQMAAQAAAAIAAAARAQQAAQAAAAgAAAASAQMAAQAAAAEAAAAVAQMAAQAAAAQAAAAWAQMAAQAAAAQAAAAXAQQAAQAAAAQAAAAcAQMAAQAAAAEAAAAAAAAACAAIAAgACAA=");
+                : Convert.FromBase64String("/9j/2wBDAAEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQEBAQH/wAALCAABAAEBAREA/8QAFAABAAAAAAAAAAAAAAAAAAAAAP/EABQQAQAAAAAAAAAAAAAAAAAAAAD/2gAIAQEAAD8AP//Z");
             var navegador = AbrirDespesaComAnexo(nomeArquivo, imagem, out string id);
             Assert.Null(Aviso(navegador));
             string arquivo = Banco.Consultar($"select nomedocumento from anexotarefa where codreembolso = {id}");
