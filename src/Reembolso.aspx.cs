@@ -163,6 +163,30 @@ namespace Torrinia
             grdReembolsos.DataBind();
         }
 
+        // the manager's (profile 2 or 3) team for the lists: his subordinates and himself
+        private void PopularEquipe(ConfiguracaoDTO config)
+        {
+            config.HasManyFunc = true;
+
+            FuncionarioDTO func = new FuncionarioDTO();
+            func.CodEmpr = codEmpr;
+            func.CodGestorFunc = codFunc;
+            FuncionarioBLL funcBLL = new FuncionarioBLL();
+            List<FuncionarioDTO> lstCodFunc = funcBLL.RetornarTodosFuncionarios(func, config);
+
+            config.ListCodFunc = new List<int>();
+
+            if (lstCodFunc.Count > 0)
+            {
+                config.ListCodFunc = new List<int>();
+                foreach (FuncionarioDTO item in lstCodFunc)
+                {
+                    config.ListCodFunc.Add(item.CodFunc);
+                }
+            }
+            config.ListCodFunc.Add(codFunc);
+        }
+
         //------------------------------------------------------------
         //    Função para Preencher o GridView
         //------------------------------------------------------------
@@ -182,25 +206,7 @@ namespace Torrinia
             }
             else if (codPerfil == 2 || codPerfil == 3)
             {
-                config.HasManyFunc = true;
-
-                FuncionarioDTO func = new FuncionarioDTO();
-                func.CodEmpr = codEmpr;
-                func.CodGestorFunc = codFunc;
-                FuncionarioBLL funcBLL = new FuncionarioBLL();
-                List<FuncionarioDTO> lstCodFunc = funcBLL.RetornarTodosFuncionarios(func, config);
-
-                config.ListCodFunc = new List<int>();
-
-                if (lstCodFunc.Count > 0)
-                {
-                    config.ListCodFunc = new List<int>();
-                    foreach (FuncionarioDTO item in lstCodFunc)
-                    {
-                        config.ListCodFunc.Add(item.CodFunc);
-                    }
-                }
-                config.ListCodFunc.Add(codFunc);
+                PopularEquipe(config);
             }
 
 
@@ -243,14 +249,7 @@ namespace Torrinia
             }
             else if (codPerfil == 2 || codPerfil == 3)
             {
-                config.HasManyFunc = true;
-
-                FuncionarioDTO func = new FuncionarioDTO();
-                func.CodEmpr = codEmpr;
-                func.CodGestorFunc = codFunc;
-                FuncionarioBLL funcBLL = new FuncionarioBLL();
-                config.ListCodFunc = funcBLL.RetornarTodosFuncionarios(func, config).Select(f => f.CodFunc).ToList();
-                config.ListCodFunc.Add(codFunc);
+                PopularEquipe(config);
             }
 
             ReembolsoDespesaBLL reembolsoBLL = new ReembolsoDespesaBLL();

@@ -293,19 +293,7 @@ namespace Torrinia
 
                 if (fuArquivo.HasFile)
                 {
-                    try
-                    {
-                        using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fuArquivo.FileContent))
-                        {
-                            if (!ExtensaoCorrespondeAoFormato(Path.GetExtension(fuArquivo.FileName), enviada.RawFormat))
-                                throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
-                    }
-                    fuArquivo.FileContent.Position = 0;
+                    Help.ConferirImagem(fuArquivo);
 
                     string dir = ConfigurationManager.AppSettings["Anexos"].ToString();
                     string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(fuArquivo.FileName);
@@ -337,26 +325,6 @@ namespace Torrinia
                 Help.MostrarMensagem(ref pnlAviso, ref lblAviso, ee.Message, false);
                 pnlAviso.Focus();
             }
-        }
-
-        internal static bool ExtensaoCorrespondeAoFormato(string extensao, System.Drawing.Imaging.ImageFormat formato)
-        {
-            if (string.IsNullOrEmpty(extensao))
-                return false;
-
-            foreach (System.Drawing.Imaging.ImageCodecInfo codec in System.Drawing.Imaging.ImageCodecInfo.GetImageDecoders())
-            {
-                if (codec.FormatID == formato.Guid && codec.FilenameExtension != null)
-                {
-                    foreach (string padrao in codec.FilenameExtension.Split(';'))
-                    {
-                        if (padrao.Trim().TrimStart('*').Equals(extensao, StringComparison.OrdinalIgnoreCase))
-                            return true;
-                    }
-                }
-            }
-
-            return false;
         }
 
         private void PopularDadosDespesas(ReembolsoDespesaDTO reembolsoDespesasDTO)

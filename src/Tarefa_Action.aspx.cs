@@ -130,19 +130,7 @@ namespace Torrinia
                     string nomeArquivo = "IMG" + DateTime.Now.ToString("yyyyMMddHHmmss") + System.IO.Path.GetExtension(fileUpload.FileName);
                     anexoDTO.NomeDocumento = nomeArquivo.Trim();
                     anexoDTO.UrlDoc = anexo + nomeArquivo;
-                    try
-                    {
-                        using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(fileUpload.FileContent))
-                        {
-                            if (!Reembolso_Action.ExtensaoCorrespondeAoFormato(System.IO.Path.GetExtension(fileUpload.FileName), enviada.RawFormat))
-                                throw new ArgumentException();
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        throw new ArgumentException("Formato de arquivo não permitido. Envie uma imagem.");
-                    }
-                    fileUpload.FileContent.Position = 0;
+                    Help.ConferirImagem(fileUpload);
                     fileUpload.SaveAs(anexoDTO.UrlDoc);
                     using (System.Drawing.Image i = System.Drawing.Image.FromFile(anexoDTO.UrlDoc))
                     {
