@@ -51,7 +51,7 @@ namespace Torrinia
                 if (codTipoCliente == 0)
                     tipoClienteBLL.InserirTipoCliente(tipoClienteDTO, configuracaoDTO);
                 else
-                    tipoClienteBLL.AtualizarCargo(tipoClienteDTO, configuracaoDTO);
+                    tipoClienteBLL.AtualizarTipoCliente(tipoClienteDTO, configuracaoDTO);
 
                 if (!string.IsNullOrEmpty(configuracaoDTO.Erro))
                 {

@@ -67,7 +67,7 @@ namespace Torrinia
                 DTO.ConfiguracaoDTO configuracaoDTO = new DTO.ConfiguracaoDTO();
                 utils.PopularDadosConfiguracao(configuracaoDTO);
                 configuracaoDTO.CodTipoCliente = tipoClienteDTO.CodTipoCliente;
-                tipoClienteBLL.DeletarCargo(tipoClienteDTO, configuracaoDTO);
+                tipoClienteBLL.DeletarTipoCliente(tipoClienteDTO, configuracaoDTO);
 
                 if (string.IsNullOrEmpty(configuracaoDTO.Erro))
                     CarregarDados();

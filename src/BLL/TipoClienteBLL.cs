@@ -34,8 +34,7 @@ namespace Torrinia.BLL
                 });
         }
 
-        // the client type's update, under the name the pages call
-        public void AtualizarCargo(TipoClienteDTO tipoCliente, ConfiguracaoDTO config)
+        public void AtualizarTipoCliente(TipoClienteDTO tipoCliente, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config,
                 @"update tipocliente set nometipocliente = @nome, flagativotipocliente = @flagAtivo where codtipocliente = @codTipoCliente",
@@ -46,8 +45,7 @@ namespace Torrinia.BLL
                 });
         }
 
-        // the client type's delete, under the name the pages call
-        public void DeletarCargo(TipoClienteDTO tipoCliente, ConfiguracaoDTO config)
+        public void DeletarTipoCliente(TipoClienteDTO tipoCliente, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config, "delete from tipocliente where codtipocliente = @codTipoCliente",
                 new { codTipoCliente = tipoCliente.CodTipoCliente != 0 ? tipoCliente.CodTipoCliente : config.CodTipoCliente });
