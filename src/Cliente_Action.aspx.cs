@@ -193,7 +193,7 @@ namespace Torrinia
             var funcionarioBLL = new FuncionarioBLL();
             List<FuncionarioDTO> listFuncionarios = funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO);
 
-            DropDownLists.PopularDropDopwnList(ddlFuncionario, listFuncionarios,
+            DropDownLists.PopularDropDownList(ddlFuncionario, listFuncionarios,
                            valor, "CodFunc", "NomeFunc");
         }
 

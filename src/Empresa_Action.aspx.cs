@@ -187,7 +187,7 @@ namespace Torrinia
 
                 empresaDTO.CodEmpr = 0;
                 empresaDTO.CodEmprMatriz = 0;
-                DropDownLists.PopularDropDopwnList(ddlEmpresaMatriz, empresaBLL.RetornarEmpresas(empresaDTO, configuracaoDTO), "0", "CodEmpr", "RazaoEmpr");
+                DropDownLists.PopularDropDownList(ddlEmpresaMatriz, empresaBLL.RetornarEmpresas(empresaDTO, configuracaoDTO), "0", "CodEmpr", "RazaoEmpr");
                 pnlEmpresaMatriz.Visible = true;
             }
         }
@@ -209,7 +209,7 @@ namespace Torrinia
                 empresaDTO = empresaBLL.RetornarEmpresas(empresaDTO, configuracaoDTO)[0];
                 empresaDTO.Email.Assunto = "Envio de teste";
                 empresaDTO.Email.Cc = "copia1@empresa.example, copia2@empresa.example";
-                empresaDTO.Email.Destinararios = "destino1@empresa.example, destino2@empresa.example";
+                empresaDTO.Email.Destinatarios = "destino1@empresa.example, destino2@empresa.example";
                 empresaDTO.Email.EmailHtml = false;
 
                 EmailBLL emailBLL = new EmailBLL();

@@ -69,7 +69,7 @@ namespace Torrinia
             }
         }
 
-        public static string FormartarTelefone (string valor)
+        public static string FormatarTelefone (string valor)
         {
             if (valor.Length == 11)
             {

@@ -47,7 +47,7 @@ namespace Torrinia
 
                     if (codReembolso != 0)
                     {
-                        CarrgarDadosReembolso();
+                        CarregarDadosReembolso();
                         hfCodReembolso.Value = codReembolso.ToString();
                     }
                     else
@@ -134,7 +134,7 @@ namespace Torrinia
             TipoDespesaDTO tipoDespesaDTO = new TipoDespesaDTO();
             tipoDespesaDTO.CodEmpr = codEmpr;
             TipoDespesaBLL tipoDespesaBLL = new TipoDespesaBLL();
-            DropDownLists.PopularDropDopwnList(ddlDespesa, tipoDespesaBLL.RetornarTodosTiposDespesas(tipoDespesaDTO, configuracaoDTO), valor, "CodTipoDespesa", "NomeDespesa");
+            DropDownLists.PopularDropDownList(ddlDespesa, tipoDespesaBLL.RetornarTodosTiposDespesas(tipoDespesaDTO, configuracaoDTO), valor, "CodTipoDespesa", "NomeDespesa");
         }
 
         private void PopularClientes(string valor)
@@ -144,7 +144,7 @@ namespace Torrinia
             utils.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodEmpr = codEmpr;
             ClienteBLL reembolsoBLL = new ClienteBLL();
-            DropDownLists.PopularDropDopwnList(ddlCliente, reembolsoBLL.RetornarTodosClientes(configuracaoDTO), valor, "CodCli", "RazaoCli");
+            DropDownLists.PopularDropDownList(ddlCliente, reembolsoBLL.RetornarTodosClientes(configuracaoDTO), valor, "CodCli", "RazaoCli");
         }
 
         private void PopularTarefas(string valor)
@@ -155,7 +155,7 @@ namespace Torrinia
             TarefaDTO tarefaDTO = new TarefaDTO();
             tarefaDTO.CodEmpr = codEmpr;
             TarefaBLL tarefaBLL = new TarefaBLL();
-            DropDownLists.PopularDropDopwnList(ddlTarefa, tarefaBLL.RetornarTodasTarefas(tarefaDTO, configuracaoDTO), valor, "CodTarefa", "CodTarefa");
+            DropDownLists.PopularDropDownList(ddlTarefa, tarefaBLL.RetornarTodasTarefas(tarefaDTO, configuracaoDTO), valor, "CodTarefa", "CodTarefa");
         }
 
         private void PopularDadosTarefa(int codTarefa)
@@ -172,7 +172,7 @@ namespace Torrinia
             PopularClientes(codTarefa.ToString());
         }
 
-        private void CarrgarDadosReembolso()
+        private void CarregarDadosReembolso()
         {
             Utils utils = new Utils();
             ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();

@@ -53,7 +53,7 @@ namespace Torrinia
             EmpresaBLL empresaBLL = new EmpresaBLL();
             List<EmpresaDTO> listEmpresa = empresaBLL.RetornarEmpresas(new EmpresaDTO(), configuracaoDTO);
 
-            DropDownLists.PopularDropDopwnList(ddlEmpresa, listEmpresa, "0", "CodEmpr", "NReduzEmpr");
+            DropDownLists.PopularDropDownList(ddlEmpresa, listEmpresa, "0", "CodEmpr", "NReduzEmpr");
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Torrinia
                 funcionarioDTO.CodGestorFunc = codFunc;
             funcionarioDTO.CodEmpr = codEmpr;
 
-            DropDownLists.PopularDropDopwnList(ddlFuncionario, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "NomeFunc");
+            DropDownLists.PopularDropDownList(ddlFuncionario, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "NomeFunc");
 
         }
     }

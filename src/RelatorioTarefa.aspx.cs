@@ -71,7 +71,7 @@ namespace Torrinia
                 funcionarioDTO.CodGestorFunc = codFunc;
             funcionarioDTO.CodEmpr = codEmpr;
 
-            DropDownLists.PopularDropDopwnList(ddlFuncionario, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "NomeFunc");
+            DropDownLists.PopularDropDownList(ddlFuncionario, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "NomeFunc");
         }
 
 
@@ -83,7 +83,7 @@ namespace Torrinia
             util.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodEmpr = codEmpr;
 
-            DropDownLists.PopularDropDopwnList(ddlClientes, clienteBLL.RetornarTodosClientes(configuracaoDTO), "0", "CodCli", "NReduzCli");
+            DropDownLists.PopularDropDownList(ddlClientes, clienteBLL.RetornarTodosClientes(configuracaoDTO), "0", "CodCli", "NReduzCli");
         }
 }
 }

@@ -85,7 +85,7 @@ namespace Torrinia
                     }
                     else
                     {
-                        Torrinia.Utilitarios.DropDownLists.PopularDropDopwnList(ddlCliente, ListarClientes(), "0", "CodCli", "NReduzCli");
+                        Torrinia.Utilitarios.DropDownLists.PopularDropDownList(ddlCliente, ListarClientes(), "0", "CodCli", "NReduzCli");
                         txtDataCadastro.Text = DateTime.Now.ToString("dd/MM/yyyy");
                         Help.PopularHorario(ddlHora, 23);
                         Help.PopularHorario(ddlMinuto, 59);
@@ -190,7 +190,7 @@ namespace Torrinia
             txtDataCadastro.Text = tarefaDTO.DtHrCadTarefa != DateTime.MinValue ? tarefaDTO.DtHrCadTarefa.ToString("dd/MM/yyyy") : "";
             txtDataHoraCheckIn.Text = tarefaDTO.DtHrCheckIn == DateTime.MinValue ? "" : tarefaDTO.DtHrCheckIn.ToString("dd/MM/yyyy HH:mm");
             txtDatataHoraChekout.Text = tarefaDTO.DtHrCheckOut == DateTime.MinValue ? "" : tarefaDTO.DtHrCheckOut.ToString("dd/MM/yyyy HH:mm");
-            Torrinia.Utilitarios.DropDownLists.PopularDropDopwnList(ddlCliente, ListarClientes(), tarefaDTO.CodCli.ToString(), "CodCli", "NReduzCli");
+            Torrinia.Utilitarios.DropDownLists.PopularDropDownList(ddlCliente, ListarClientes(), tarefaDTO.CodCli.ToString(), "CodCli", "NReduzCli");
             Help.PopularHorario(ddlHora, 23);
             ddlHora.SelectedValue = tarefaDTO.DtHrCadTarefa.ToString("HH");
             Help.PopularHorario(ddlMinuto, 59);
@@ -413,7 +413,7 @@ namespace Torrinia
                 List<ClienteDTO> clienteDTO = new List<ClienteDTO>();
                 clienteDTO = clienteBLL.RetornarTodosClientes(new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2, CodCli = Convert.ToInt32(ddlCliente.SelectedValue), CodEmpr = codEmpr });
 
-                empresaDTO.Email.Destinararios = txtEmail.Text.ToLower().Trim();
+                empresaDTO.Email.Destinatarios = txtEmail.Text.ToLower().Trim();
                 if (listaFuncionarioDTO.Count > 0)
                     empresaDTO.Email.Cc = listaFuncionarioDTO[0].Usuario.LoginUsu.ToLower().Trim() + "," + clienteDTO[0].Email.ToLower().Trim();
 

@@ -84,7 +84,7 @@ namespace Torrinia
                 usuario.SenhaUsu = txtNovaSenha.Text;
                 configuracaoDTO.CodUsu = Convert.ToInt32(hfCodUsu.Value);
 
-                usuarioBLL.AlterarSenharUsuario(usuario, configuracaoDTO);
+                usuarioBLL.AlterarSenhaUsuario(usuario, configuracaoDTO);
 
                 //Verifica se houve erro no BLL
                 //Mostra mensagem de erro

@@ -122,7 +122,7 @@ namespace Torrinia
             else
                 perfilDTO.CodPerfil = codPerfil;
 
-            DropDownLists.PopularDropDopwnList(ddlPergil, perfilBLL.RetornarTodosPerfils(perfilDTO, configuracaoDTO), "", "CodPerfil", "NomPerfil");
+            DropDownLists.PopularDropDownList(ddlPergil, perfilBLL.RetornarTodosPerfils(perfilDTO, configuracaoDTO), "", "CodPerfil", "NomPerfil");
         }
 
         private void PopularCargos()
@@ -134,7 +134,7 @@ namespace Torrinia
 
             CargoBLL perfilBLL = new CargoBLL();
 
-            DropDownLists.PopularDropDopwnList(ddlCargo, perfilBLL.RetornarTodosCargos(new CargoDTO(), configuracaoDTO), "", "CodCargo", "NomeCargo");
+            DropDownLists.PopularDropDownList(ddlCargo, perfilBLL.RetornarTodosCargos(new CargoDTO(), configuracaoDTO), "", "CodCargo", "NomeCargo");
         }
 
         // o funcionário deve ser um dos que Usuarios.aspx lista para o usuário: os da empresa, os subordinados do supervisor, o próprio operador
@@ -174,7 +174,7 @@ namespace Torrinia
             ddlCargo.SelectedValue = funcionarioDTO.Cargo.CodCargo.ToString();
             ddlSupervisor.SelectedValue = funcionarioDTO.CodGestorFunc.ToString();
             ddlAtivo.SelectedValue = funcionarioDTO.FlagAtivoFunc.ToString();
-            txtCelular.Text = Help.FormartarTelefone(funcionarioDTO.Tel1Func);
+            txtCelular.Text = Help.FormatarTelefone(funcionarioDTO.Tel1Func);
             ddlPergil.SelectedValue = funcionarioDTO.Usuario.Perfil.CodPerfil.ToString();
             txtEmail.Text = funcionarioDTO.Usuario.LoginUsu;
             hfCodUsu.Value = funcionarioDTO.Usuario.CodUsu.ToString();
@@ -196,7 +196,7 @@ namespace Torrinia
                 funcionarioSuperiorDTO.CodGestorFunc = 0;
                 funcionarioSuperiorDTO.Usuario.CodUsu = 0;
 
-                DropDownLists.PopularDropDopwnList(ddlSupervisor, funcionarioBLL.RetornarTodosFuncionarios(funcionarioSuperiorDTO, configuracaoDTO), funcionarioDTO.CodGestorFunc.ToString(), "CodFunc", "NomeFunc");
+                DropDownLists.PopularDropDownList(ddlSupervisor, funcionarioBLL.RetornarTodosFuncionarios(funcionarioSuperiorDTO, configuracaoDTO), funcionarioDTO.CodGestorFunc.ToString(), "CodFunc", "NomeFunc");
             }
         }
 
@@ -349,7 +349,7 @@ namespace Torrinia
                     break;
             }
 
-            DropDownLists.PopularDropDopwnList(ddlSupervisor, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "Nomefunc");
+            DropDownLists.PopularDropDownList(ddlSupervisor, funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO), "0", "CodFunc", "Nomefunc");
         }
 
     }

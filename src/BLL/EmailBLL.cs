@@ -8,7 +8,7 @@ namespace Torrinia.BLL
 {
     public class EmailBLL
     {
-        // Sends empresa.Email through the company's SMTP server: to the comma-separated Destinararios, with the
+        // Sends empresa.Email through the company's SMTP server: to the comma-separated Destinatarios, with the
         // comma-separated Cc and each file of Anexos. Returns "" when sent, else the error's text.
         public string EnviarEmail(EmpresaDTO empresa)
         {
@@ -23,7 +23,7 @@ namespace Torrinia.BLL
                 using (SmtpClient smtp = new SmtpClient(email.ServidorSmtp))
                 {
                     mensagem.From = new MailAddress(remetente.Trim(), empresa.NReduzEmpr);
-                    Enderecos(mensagem.To, email.Destinararios);
+                    Enderecos(mensagem.To, email.Destinatarios);
                     Enderecos(mensagem.CC, email.Cc);
                     mensagem.Subject = email.Assunto;
                     mensagem.SubjectEncoding = mensagem.BodyEncoding = new UTF8Encoding(false);

@@ -58,7 +58,7 @@ namespace Torrinia.BLL
                 Parametros(usuario));
         }
 
-        public void AlterarSenharUsuario(UsuarioDTO usuario, ConfiguracaoDTO config)
+        public void AlterarSenhaUsuario(UsuarioDTO usuario, ConfiguracaoDTO config)
         {
             ConexaoBanco.Executar(config,
                 "update usuario set senhausu = @senha, dthrultimaatualizacao = now() where codusu = @codUsu",

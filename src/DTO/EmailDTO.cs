@@ -10,7 +10,7 @@ namespace Torrinia.DTO
         public string UsuarioAutenticacao { get; set; }
         public string SenhaAutenticacao { get; set; }
         public string Assunto { get; set; }
-        public string Destinararios { get; set; }
+        public string Destinatarios { get; set; }
         public string Cc { get; set; }
         public bool EmailHtml { get; set; }
         public List<string> Anexos { get; set; }

@@ -6,7 +6,7 @@ namespace Torrinia.Utilitarios
 {
     public static class DropDownLists
     {
-        public static void PopularDropDopwnList(DropDownList ddl, IEnumerable dados, string valorSelecionado, string dataValueField, string dataTextField)
+        public static void PopularDropDownList(DropDownList ddl, IEnumerable dados, string valorSelecionado, string dataValueField, string dataTextField)
         {
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
             ddl.Items.Clear();
