@@ -79,7 +79,7 @@ namespace Torrinia
                 {
                     listaTarefas = tarefaBLL.RetornarTodasTarefas(tarefaDTO, new ConfiguracaoDTO { TipoBanco = 1, TipoConexao = 2 });
                     listaTarefas = listaTarefas.Join(listaFunc, Tarefa => Tarefa.CodFunc, Funcionario => Funcionario.CodFunc,
-                                                   (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => o.Funcionario.CodGestorFunc == codFunc).Select(di => di.Tarefa).ToList();
+                                                   (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => o.Funcionario.CodGestorFunc == codFunc).Select(o => o.Tarefa).ToList();
 
                     if (listaFunc.Count > 0)
                     {
@@ -89,7 +89,7 @@ namespace Torrinia
                         List<FuncionarioDTO> listaFunc2 = new List<FuncionarioDTO>();
                         listaFunc2 = funcionarioBLL.RetornarTodosFuncionarios(new FuncionarioDTO { CodEmpr = codEmpr }, configuracaoDTO);
                         listaTarefas2 = listaTarefas2.Join(listaFunc2, Tarefa => Tarefa.CodFunc, Funcionario => Funcionario.CodFunc,
-                                                 (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => listaFunc.Any(Gestor => Gestor.CodFunc == o.Funcionario.CodGestorFunc)).Select(dk => dk.Tarefa).ToList();
+                                                 (Tarefa, Funcionario) => new { Tarefa, Funcionario }).Where(o => listaFunc.Any(Gestor => Gestor.CodFunc == o.Funcionario.CodGestorFunc)).Select(o => o.Tarefa).ToList();
 
                         listaTarefas = listaTarefas.Concat(listaTarefas2).ToList();
 

@@ -80,12 +80,12 @@ namespace Torrinia
 
                 ClienteDTO clienteDTO = new ClienteDTO();
                 PopularDadosCliente(clienteDTO);
-                ClienteBLL clienteBLl = new ClienteBLL();
+                ClienteBLL clienteBLL = new ClienteBLL();
 
                 if (codCli == 0)
-                    clienteBLl.InserirCliente(clienteDTO, configuracaoDTO);
+                    clienteBLL.InserirCliente(clienteDTO, configuracaoDTO);
                 else
-                    clienteBLl.AlterarCliente(clienteDTO, configuracaoDTO);
+                    clienteBLL.AlterarCliente(clienteDTO, configuracaoDTO);
 
                 if (!string.IsNullOrEmpty(configuracaoDTO.Erro))
                 {

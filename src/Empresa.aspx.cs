@@ -60,9 +60,9 @@ namespace Torrinia
                 ImageButton imgDeletar = (ImageButton)row.FindControl("imgDeletar");
 
 
-                Utils validarConexao = new Utils();
+                Utils utils = new Utils();
                 ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
-                validarConexao.PopularDadosConfiguracao(configuracaoDTO);
+                utils.PopularDadosConfiguracao(configuracaoDTO);
 
                 EmpresaDTO empresaDTO = new EmpresaDTO();
                 empresaDTO.CodEmpr = Convert.ToInt32(imgDeletar.CommandArgument);
@@ -99,9 +99,9 @@ namespace Torrinia
             empresaDTO.CodEmpr = codEmpr;
             empresaDTO.FlagAtivoEmpr = 1;
             //Formatar Conexão
-            Utils validarConexao = new Utils();
+            Utils utils = new Utils();
             ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
-            validarConexao.PopularDadosConfiguracao(configuracaoDTO);
+            utils.PopularDadosConfiguracao(configuracaoDTO);
             //BLL
             EmpresaBLL empresaBLL = new EmpresaBLL();
             List<EmpresaDTO> empresaDTOs = empresaBLL.RetornarEmpresas(empresaDTO, configuracaoDTO);
@@ -113,9 +113,9 @@ namespace Torrinia
             string valorPesquisa = string.Empty;
             valorPesquisa = txtPesquisar.Text.ToUpper().Replace(".", "").Replace("/", "").Replace("-", "").Replace("(", "").Replace(")", "").Trim();
             //Formatar Conexão
-            Utils validarConexao = new Utils();
+            Utils utils = new Utils();
             ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
-            validarConexao.PopularDadosConfiguracao(configuracaoDTO);
+            utils.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodEmpr = codEmpr;
 
             //BLL

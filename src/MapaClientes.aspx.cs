@@ -54,7 +54,7 @@ namespace Torrinia
                     {
                         if (funcionarios.Count > 0)
                         {
-                            List<FuncionarioDTO> funcionariosGestor = funcionarios.Where(Gestor => Gestor.CodGestorFunc == codFunc).ToList();
+                            List<FuncionarioDTO> funcionariosGestor = funcionarios.Where(Subordinado => Subordinado.CodGestorFunc == codFunc).ToList();
                             if (funcionariosGestor.Count > 0)
                             {
                                 foreach (FuncionarioDTO direto in funcionariosGestor.ToList())
@@ -71,7 +71,7 @@ namespace Torrinia
                     if (codPerfil == 4)
                     {
                         if (funcionarios.Count > 0)
-                            funcionarios = funcionarios.Where(Gestor => Gestor.CodGestorFunc == codFunc).ToList();
+                            funcionarios = funcionarios.Where(Subordinado => Subordinado.CodGestorFunc == codFunc).ToList();
                     }
                     ddlFuncionario.Items.Clear();
                     ddlFuncionario.DataSource = funcionarios;
@@ -122,7 +122,7 @@ namespace Torrinia
             if (codPerfil != 5)
                 historico = historicoTrajetoBLL.RetornarTrajetoPorFuncionarioEmpresa(dto, configuracao);
             else
-                historico = historicoTrajetoBLL.RetornarTrajetoPorFuncionarioEmpresa(dto, configuracao).Where(CodUsu => CodUsu.CodUsu == codUsu).ToList();
+                historico = historicoTrajetoBLL.RetornarTrajetoPorFuncionarioEmpresa(dto, configuracao).Where(Historico => Historico.CodUsu == codUsu).ToList();
 
             return historico;
         }
@@ -224,7 +224,7 @@ namespace Torrinia
             else
             {
                 if (codPerfil == 5)
-                    resultado = resultado.Where(CodUsu => CodUsu.Funcionario.CodUsu == codUsu).ToList();
+                    resultado = resultado.Where(ClienteFuncionario => ClienteFuncionario.Funcionario.CodUsu == codUsu).ToList();
 
                 return resultado.Take(108).ToList();
             }

@@ -216,8 +216,8 @@ namespace Torrinia
             reembolsoDTO.Funcionario = funcDTO;
 
             ReembolsoDespesaBLL reembolsoBLL = new ReembolsoDespesaBLL();
-            List<ReembolsoDespesaDTO> lstReembolsoDepesaDTO = reembolsoBLL.RetornarReembolsoDespesas(reembolsoDTO, config);
-            grdReembolsos.DataSource = lstReembolsoDepesaDTO;
+            List<ReembolsoDespesaDTO> lstReembolsoDespesaDTO = reembolsoBLL.RetornarReembolsoDespesas(reembolsoDTO, config);
+            grdReembolsos.DataSource = lstReembolsoDespesaDTO;
 
         }
 
@@ -253,13 +253,13 @@ namespace Torrinia
             }
 
             ReembolsoDespesaBLL reembolsoBLL = new ReembolsoDespesaBLL();
-            List<ReembolsoDespesaDTO> lstReembolsoDepesaDTO = new List<ReembolsoDespesaDTO>();
+            List<ReembolsoDespesaDTO> lstReembolsoDespesaDTO = new List<ReembolsoDespesaDTO>();
             ReembolsoDespesaDTO reembolsoDTO = new ReembolsoDespesaDTO();
             reembolsoDTO.CodEmpr = codEmpr;
             reembolsoDTO.Funcionario = funcDTO;
-            lstReembolsoDepesaDTO = reembolsoBLL.RetornarReembolsoDespesas(reembolsoDTO, config);
+            lstReembolsoDespesaDTO = reembolsoBLL.RetornarReembolsoDespesas(reembolsoDTO, config);
 
-            lstReembolsoDepesaDTO = (from valor in lstReembolsoDepesaDTO
+            lstReembolsoDespesaDTO = (from valor in lstReembolsoDespesaDTO
                                      where valor.Funcionario.NomeFunc.ToUpper().Contains(valorPesquisa) ||
                                       valor.ValorDespesa.ToString().Replace(",", ".").Contains(valorPesquisa) ||
                                       valor.TipoDespesa.NomeDespesa.ToUpper().Contains(valorPesquisa) ||
@@ -268,7 +268,7 @@ namespace Torrinia
                                      select valor
                            ).ToList();
 
-            grdReembolsos.DataSource = lstReembolsoDepesaDTO;
+            grdReembolsos.DataSource = lstReembolsoDespesaDTO;
         }
 
     }

@@ -79,9 +79,9 @@ namespace Torrinia
 
                 if (reembolsoDespesaBLL.RetornarQtdDespesaQuilometragem(reembolsoDespesaDTO, configuracaoDTO) > 0)
                 {
-                    int codReembolsoTesteQuiometragem = reembolsoDespesaBLL.RetornarCodigoDespesaQuilometragemDia(reembolsoDespesaDTO, configuracaoDTO);
+                    int codDespesaQuilometragemDia = reembolsoDespesaBLL.RetornarCodigoDespesaQuilometragemDia(reembolsoDespesaDTO, configuracaoDTO);
 
-                    if (codReembolsoTesteQuiometragem != reembolsoDespesaDTO.CodReembolsoDespesa)
+                    if (codDespesaQuilometragemDia != reembolsoDespesaDTO.CodReembolsoDespesa)
                     {
                         Help.MostrarMensagem(ref pnlAviso, ref lblAviso, "Já existe uma despesa de quilometragem para esse dia. Data: " + reembolsoDespesaDTO.DtHrCadReembolsoDespesa.ToShortDateString(), true);
                         return;
@@ -143,8 +143,8 @@ namespace Torrinia
             ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
             utils.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodEmpr = codEmpr;
-            ClienteBLL reembolsoBLL = new ClienteBLL();
-            DropDownLists.PopularDropDownList(ddlCliente, reembolsoBLL.RetornarTodosClientes(configuracaoDTO), valor, "CodCli", "RazaoCli");
+            ClienteBLL clienteBLL = new ClienteBLL();
+            DropDownLists.PopularDropDownList(ddlCliente, clienteBLL.RetornarTodosClientes(configuracaoDTO), valor, "CodCli", "RazaoCli");
         }
 
         private void PopularTarefas(string valor)

@@ -44,7 +44,7 @@ namespace Torrinia
 
         protected void btnGerar_Click(object sender, EventArgs e)
         {
-            string codUsuario = string.Empty;
+            string codFuncionario = string.Empty;
 
             HttpContext context = HttpContext.Current;
 
@@ -52,10 +52,10 @@ namespace Torrinia
             context.Items.Add("DataFinal", txtDataFinal.Text);
 
             if (codPerfil == 1 || (codPerfil <= 4 && !ddlFuncionario.SelectedValue.Equals("0")))
-                codUsuario = ddlFuncionario.SelectedValue;
+                codFuncionario = ddlFuncionario.SelectedValue;
             else
-                codUsuario = codFunc.ToString();
-            context.Items.Add("CodFunc", codUsuario);
+                codFuncionario = codFunc.ToString();
+            context.Items.Add("CodFunc", codFuncionario);
             context.Items.Add("CodEmpr", codEmpr);
 
             Server.Transfer("RelatorioReembolso_Action.aspx");

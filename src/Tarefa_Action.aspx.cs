@@ -220,7 +220,7 @@ namespace Torrinia
         private void ShowImageInBinary(List<AnexoTarefaDTO> listAnexo)
         {
             int imageCount = 0;
-            string teste = string.Empty;
+            string links = string.Empty;
             if (listAnexo.Count > 0)
             {
                 foreach (var item in listAnexo)
@@ -228,9 +228,9 @@ namespace Torrinia
                     if (!string.IsNullOrEmpty(item.UrlDoc))
                     {
                         if (System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString().Equals("::1"))
-                            teste += "<a href=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
+                            links += "<a href=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
                         else
-                            teste += "<a href=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
+                            links += "<a href=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" target=\"_blank\"><img src=\"/Torrinia/Anexos/" + System.IO.Path.GetFileName(item.UrlDoc) + "\" width=\"200px\" /></a><br />";
                     }
                     else
                     {
@@ -248,7 +248,7 @@ namespace Torrinia
                         }
                     }
                 }
-                literal.Text = teste;
+                literal.Text = links;
             }
         }
 
@@ -287,8 +287,8 @@ namespace Torrinia
             int _codTarefa = Convert.ToInt32(codTarefa);
             int _codCli = Convert.ToInt32(codCli);
             
-            List<TrajetoDTO> trajetsos = new List<TrajetoDTO>();
-            ClienteDTO clienteClienteDTO = new ClienteDTO();
+            List<TrajetoDTO> trajetos = new List<TrajetoDTO>();
+            ClienteDTO clienteDTO = new ClienteDTO();
             FuncionarioDTO funcionarioDTO = new FuncionarioDTO();
             Utils utils = new Utils();
             ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
@@ -323,12 +323,12 @@ namespace Torrinia
 
             FuncionarioBLL funcionarioBLL = new FuncionarioBLL();
             funcionarioDTO = funcionarioBLL.RetornarTodosFuncionarios(funcionarioDTO, configuracaoDTO)[0];
-            trajetsos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = funcionarioDTO.Usuario.LatitudeLogIni.Replace(',', '.'), Longitude = funcionarioDTO.Usuario.LongitudeLogIni.Replace(',', '.') });
+            trajetos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = funcionarioDTO.Usuario.LatitudeLogIni.Replace(',', '.'), Longitude = funcionarioDTO.Usuario.LongitudeLogIni.Replace(',', '.') });
 
             int count = 1;
 
             ClienteBLL clienteBLL = new ClienteBLL();
-            foreach (var itens in lstTarefaDTO)
+            foreach (var tarefa in lstTarefaDTO)
             {
                 if (count > 8)
                 {
@@ -336,26 +336,26 @@ namespace Torrinia
                 }
                 else
                 {
-                    configuracaoDTO.CodCli = itens.CodCli;
+                    configuracaoDTO.CodCli = tarefa.CodCli;
                     configuracaoDTO.CodEmpr = _codEmpr;
                     List<ClienteDTO> lstClienteDTO = new List<ClienteDTO>();
                     lstClienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO);
-                    clienteClienteDTO = lstClienteDTO.Count > 0 ? lstClienteDTO[0] : new ClienteDTO();
+                    clienteDTO = lstClienteDTO.Count > 0 ? lstClienteDTO[0] : new ClienteDTO();
 
-                    if (clienteClienteDTO.CodCli > 0)
-                        trajetsos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = clienteClienteDTO.LatitudeEnd.Replace(',', '.'), Longitude = clienteClienteDTO.LongitudeEnd.Replace(',', '.') });
+                    if (clienteDTO.CodCli > 0)
+                        trajetos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = clienteDTO.LatitudeEnd.Replace(',', '.'), Longitude = clienteDTO.LongitudeEnd.Replace(',', '.') });
 
                     count++;
                 }
             }
 
             /* Trajeto final*/
-            if (clienteClienteDTO.CodCli > 0)
+            if (clienteDTO.CodCli > 0)
             {
-                trajetsos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = funcionarioDTO.Usuario.LatitudeLogFim.Replace(',', '.'), Longitude = funcionarioDTO.Usuario.LongitudeLogFim.Replace(',', '.') });
+                trajetos.Add(new TrajetoDTO() { CodFunc = _codFunc, Latitude = funcionarioDTO.Usuario.LatitudeLogFim.Replace(',', '.'), Longitude = funcionarioDTO.Usuario.LongitudeLogFim.Replace(',', '.') });
             }
 
-            return trajetsos;
+            return trajetos;
         }
 
         protected void btnExcluir_Click(object sender, EventArgs e)
@@ -410,12 +410,12 @@ namespace Torrinia
                 empresaDTO.Email.Assunto = "Ordem de Serviço";
 
                 ClienteBLL clienteBLL = new ClienteBLL();
-                List<ClienteDTO> clienteDTO = new List<ClienteDTO>();
-                clienteDTO = clienteBLL.RetornarTodosClientes(new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2, CodCli = Convert.ToInt32(ddlCliente.SelectedValue), CodEmpr = codEmpr });
+                List<ClienteDTO> listaClienteDTO = new List<ClienteDTO>();
+                listaClienteDTO = clienteBLL.RetornarTodosClientes(new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2, CodCli = Convert.ToInt32(ddlCliente.SelectedValue), CodEmpr = codEmpr });
 
                 empresaDTO.Email.Destinatarios = txtEmail.Text.ToLower().Trim();
                 if (listaFuncionarioDTO.Count > 0)
-                    empresaDTO.Email.Cc = listaFuncionarioDTO[0].Usuario.LoginUsu.ToLower().Trim() + "," + clienteDTO[0].Email.ToLower().Trim();
+                    empresaDTO.Email.Cc = listaFuncionarioDTO[0].Usuario.LoginUsu.ToLower().Trim() + "," + listaClienteDTO[0].Email.ToLower().Trim();
 
                 empresaDTO.Email.EmailHtml = true;
                 if (lstTarefaDTO.Count > 0)
@@ -447,7 +447,7 @@ namespace Torrinia
                 string arquivo = CriarPasta(System.Configuration.ConfigurationManager.AppSettings["OrdemServico"].ToString());
                 string nomeArquivo = "Torrinia-Ordem-Servico-" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".pdf";
                 iTextSharp.text.pdf.PdfPTable cabecalho = Cabecalho();
-                iTextSharp.text.pdf.PdfPTable detalheDTO = Conteudo(tarefaDTO);
+                iTextSharp.text.pdf.PdfPTable detalhe = Conteudo(tarefaDTO);
                 iTextSharp.text.pdf.PdfPTable itens = Itens(tarefaDTO);
                 iTextSharp.text.pdf.PdfPTable rodape = Rodape();
                 iTextSharp.text.pdf.PdfWriter.GetInstance(document, new System.IO.FileStream(arquivo + nomeArquivo, System.IO.FileMode.Create));
@@ -456,7 +456,7 @@ namespace Torrinia
                 document.AddAuthor("Torrinia");
                 document.AddCreator("Torrinia");
                 document.Add(cabecalho);
-                document.Add(detalheDTO);
+                document.Add(detalhe);
                 document.Add(new iTextSharp.text.Phrase("\n"));
                 document.Add(itens);
                 document.Add(new iTextSharp.text.Phrase("\n"));
@@ -495,8 +495,8 @@ namespace Torrinia
             iTextSharp.text.pdf.PdfPTable tabela2 = new iTextSharp.text.pdf.PdfPTable(4);
             tabela2.WidthPercentage = 90;
             ClienteBLL clienteBLL = new ClienteBLL();
-            List<ClienteDTO> clienteDTO = new List<ClienteDTO>();
-            clienteDTO = clienteBLL.RetornarTodosClientes(new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2, CodCli = Convert.ToInt32(ddlCliente.SelectedValue), CodEmpr = codEmpr });
+            List<ClienteDTO> listaClienteDTO = new List<ClienteDTO>();
+            listaClienteDTO = clienteBLL.RetornarTodosClientes(new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2, CodCli = Convert.ToInt32(ddlCliente.SelectedValue), CodEmpr = codEmpr });
 
             iTextSharp.text.pdf.PdfPCell cell2 = new iTextSharp.text.pdf.PdfPCell();
             cell2.Colspan = 4;
@@ -511,7 +511,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("Faturar para: " + clienteDTO[0].NReduzCli.ToUpper().Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("Faturar para: " + listaClienteDTO[0].NReduzCli.ToUpper().Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -520,7 +520,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("Razão Social: " + clienteDTO[0].RazaoCli.ToUpper().Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("Razão Social: " + listaClienteDTO[0].RazaoCli.ToUpper().Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -529,7 +529,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("CNPJ: " + clienteDTO[0].CgcCpfCli.Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("CNPJ: " + listaClienteDTO[0].CgcCpfCli.Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -538,7 +538,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("Endereço: " + clienteDTO[0].LogrEnd.ToUpper().Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("Endereço: " + listaClienteDTO[0].LogrEnd.ToUpper().Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -547,7 +547,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("Cidade-UF: " + clienteDTO[0].CidadeEnd.ToUpper().Trim() + " - " + clienteDTO[0].CodUf.ToUpper().Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("Cidade-UF: " + listaClienteDTO[0].CidadeEnd.ToUpper().Trim() + " - " + listaClienteDTO[0].CodUf.ToUpper().Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -556,7 +556,7 @@ namespace Torrinia
             cell2.Colspan = 4;
             cell2.Border = 0;
             cell2.BorderColor = new iTextSharp.text.BaseColor(0, 0, 0);
-            cell2.Phrase = new iTextSharp.text.Phrase("Solicitante: " + clienteDTO[0].NReduzCli.ToUpper().Trim());
+            cell2.Phrase = new iTextSharp.text.Phrase("Solicitante: " + listaClienteDTO[0].NReduzCli.ToUpper().Trim());
             cell2.Phrase.Font.Size = 8;
             cell2.Phrase.Font.IsBold();
             tabela2.AddCell(cell2);
@@ -590,11 +590,11 @@ namespace Torrinia
 
             iTextSharp.text.pdf.PdfPCell cell3 = new iTextSharp.text.pdf.PdfPCell();
             FuncionarioBLL funcionarioBLL = new FuncionarioBLL();
-            List<FuncionarioDTO> funcionarioDTO = new List<FuncionarioDTO>();
-            funcionarioDTO = funcionarioBLL.RetornarTodosFuncionarios(new FuncionarioDTO() { CodFunc = codFunc }, new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2 });
+            List<FuncionarioDTO> listaFuncionarioDTO = new List<FuncionarioDTO>();
+            listaFuncionarioDTO = funcionarioBLL.RetornarTodosFuncionarios(new FuncionarioDTO() { CodFunc = codFunc }, new ConfiguracaoDTO() { TipoBanco = 1, TipoConexao = 2 });
 
             string[] colunas = "Analista;Data".Split(';');
-            string[] dados = (funcionarioDTO[0].NomeFunc.ToUpper().Trim() + ";" + tarefaDTO.DtHrCheckOut.ToString("dd/MM/yyyy")).Split(';');
+            string[] dados = (listaFuncionarioDTO[0].NomeFunc.ToUpper().Trim() + ";" + tarefaDTO.DtHrCheckOut.ToString("dd/MM/yyyy")).Split(';');
             
             for (int i = 0; i < 2; i++)
             {

@@ -42,7 +42,7 @@ namespace Torrinia
                 {
                     if (lstFuncionarioDTO.Count > 0)
                     {
-                        List<FuncionarioDTO> lstfilter = lstFuncionarioDTO.Where(Gestor => Gestor.CodGestorFunc == codFunc).ToList();
+                        List<FuncionarioDTO> lstfilter = lstFuncionarioDTO.Where(Subordinado => Subordinado.CodGestorFunc == codFunc).ToList();
 
                         if (lstfilter.Count > 0)
                         {
@@ -60,7 +60,7 @@ namespace Torrinia
                 if (codPerfil == 4) //Regra para GESTORES/Gerencimanto. Visualiza apenas seus sub-ordinados diretos.
                 {
                     if (lstFuncionarioDTO.Count > 0)
-                        lstFuncionarioDTO = lstFuncionarioDTO.Where(Gestor => Gestor.CodGestorFunc == codFunc).ToList();
+                        lstFuncionarioDTO = lstFuncionarioDTO.Where(Subordinado => Subordinado.CodGestorFunc == codFunc).ToList();
                 }
 
                 ddlPerfil.AppendDataBoundItems = true;
@@ -88,13 +88,13 @@ namespace Torrinia
 
         protected void btnIncluir_Click(object sender, EventArgs e)
         {
-            int codprarametro = 0;
+            int codParametro = 0;
             string queryString = string.Empty;
 
             if (codPerfil == 1 || codPerfil == 2 || codPerfil == 6)
             {
-                codprarametro = Convert.ToInt32(ddlPerfil.SelectedValue);
-                queryString = "?CodFunc=" + codprarametro.ToString();
+                codParametro = Convert.ToInt32(ddlPerfil.SelectedValue);
+                queryString = "?CodFunc=" + codParametro.ToString();
             }
 
             Response.Redirect("Tarefa_Action.aspx" + queryString.Trim());

@@ -42,19 +42,19 @@ namespace Torrinia
 
                     lblFuncionarioUsuario.Text =   funcionarioDTO.NomeFunc + " - " + funcionarioDTO.Usuario.LoginUsu;
 
-                    EmpresaBLL empressaBLL = new EmpresaBLL();
-                    EmpresaDTO empressaDTO = new EmpresaDTO();
+                    EmpresaBLL empresaBLL = new EmpresaBLL();
+                    EmpresaDTO empresaDTO = new EmpresaDTO();
                     if (hfCodPerfil.Value.Equals("1"))
                     { 
-                        empressaDTO.CodEmpr = 0; 
+                        empresaDTO.CodEmpr = 0; 
                     }
                     else
                     {
-                        empressaDTO.CodEmpr = funcionarioDTO.CodEmpr;
+                        empresaDTO.CodEmpr = funcionarioDTO.CodEmpr;
                     }
                     
-                    empressaDTO.FlagAtivoEmpr = 1;
-                    ddlEmpresa.DataSource = empressaBLL.RetornarEmpresas(empressaDTO,configuracaoDTO);
+                    empresaDTO.FlagAtivoEmpr = 1;
+                    ddlEmpresa.DataSource = empresaBLL.RetornarEmpresas(empresaDTO,configuracaoDTO);
                     ddlEmpresa.DataValueField = "CodEmpr";
                     ddlEmpresa.DataTextField = "NReduzEmpr";
                     ddlEmpresa.DataBind();

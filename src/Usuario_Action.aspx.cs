@@ -132,9 +132,9 @@ namespace Torrinia
             utilitarios.PopularDadosConfiguracao(configuracaoDTO);
             configuracaoDTO.CodEmpr = codEmpr;
 
-            CargoBLL perfilBLL = new CargoBLL();
+            CargoBLL cargoBLL = new CargoBLL();
 
-            DropDownLists.PopularDropDownList(ddlCargo, perfilBLL.RetornarTodosCargos(new CargoDTO(), configuracaoDTO), "", "CodCargo", "NomeCargo");
+            DropDownLists.PopularDropDownList(ddlCargo, cargoBLL.RetornarTodosCargos(new CargoDTO(), configuracaoDTO), "", "CodCargo", "NomeCargo");
         }
 
         // o funcionário deve ser um dos que Usuarios.aspx lista para o usuário: os da empresa, os subordinados do supervisor, o próprio operador
