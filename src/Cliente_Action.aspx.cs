@@ -141,7 +141,7 @@ namespace Torrinia
             configuracaoDTO.CodEmpr = codEmpr;
 
             ClienteBLL clienteBLL = new ClienteBLL();
-            var clienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO).ToArray()[0];
+            var clienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO)[0];
 
             txtRazaoSocial.Text = clienteDTO.RazaoCli;
             txtNomeFantasia.Text = clienteDTO.NReduzCli;
@@ -177,7 +177,7 @@ namespace Torrinia
             configuracaoDTO.CodEmpr = Utils.EmpresaDaSessao(codEmpr);
 
             ClienteBLL clienteBLL = new ClienteBLL();
-            var clienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO).ToList()[0];
+            var clienteDTO = clienteBLL.RetornarTodosClientes(configuracaoDTO)[0];
 
             return clienteDTO;
         }

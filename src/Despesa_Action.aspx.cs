@@ -100,7 +100,7 @@ namespace Torrinia
             TipoDespesaDTO tipoDespesaDTO = new TipoDespesaDTO();
             tipoDespesaDTO.CodEmpr = codEmpr;
             tipoDespesaDTO.CodTipoDespesa = codTipoDespesa;
-            tipoDespesaDTO = despesaBLL.RetornarTodosTiposDespesas(tipoDespesaDTO, configuracaoDTO).ToArray()[0];
+            tipoDespesaDTO = despesaBLL.RetornarTodosTiposDespesas(tipoDespesaDTO, configuracaoDTO)[0];
 
             txtNomeDespesa.Text = tipoDespesaDTO.NomeDespesa;
             txtDataCadastro.Text = tipoDespesaDTO.DtHrCadTipoDespesa.ToString("dd/MM/yyyy");

@@ -42,7 +42,7 @@ namespace Torrinia
                     u.PopularDadosConfiguracao(configuracao);
 
                     // Populando o dropdownlist de funcionário.
-                    configuracao.CodEmpr = Convert.ToInt32(codEmpr);
+                    configuracao.CodEmpr = codEmpr;
                     FuncionarioDTO dto = new FuncionarioDTO();
                     dto.CodEmpr = codEmpr;
                     int codFuncGestor = 0;

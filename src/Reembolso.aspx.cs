@@ -178,7 +178,6 @@ namespace Torrinia
 
             if (lstCodFunc.Count > 0)
             {
-                config.ListCodFunc = new List<int>();
                 foreach (FuncionarioDTO item in lstCodFunc)
                 {
                     config.ListCodFunc.Add(item.CodFunc);

@@ -233,7 +233,7 @@ namespace Torrinia
             {
                 if (!txtKilometragem.Text.Equals(""))
                 {
-                    txtValorDespesa.Text = (Convert.ToDouble(txtPrecoKilometragem.Text.Equals("") ? "0" : txtPrecoKilometragem.Text) * Convert.ToDouble(txtKilometragem.Text)).ToString("n2"); ;
+                    txtValorDespesa.Text = (Convert.ToDouble(txtPrecoKilometragem.Text.Equals("") ? "0" : txtPrecoKilometragem.Text) * Convert.ToDouble(txtKilometragem.Text)).ToString("n2");
                 }
                 else
                 {

@@ -28,7 +28,7 @@ namespace Torrinia
                 Utils util = new Utils();
                 ConfiguracaoDTO configuracaoDTO = new ConfiguracaoDTO();
                 util.PopularDadosConfiguracao(configuracaoDTO);
-                configuracaoDTO.CodEmpr = Convert.ToInt32(codEmpr);
+                configuracaoDTO.CodEmpr = codEmpr;
                 
                 FuncionarioDTO funcionarioDTO = new FuncionarioDTO();
                 funcionarioDTO.CodEmpr = codEmpr;

@@ -29,7 +29,7 @@ namespace Torrinia.App_Code
                     Panel panel = (Panel)exportacaoDTO.Componente;
                     panel.RenderControl(htmlTextWriter);
                 }
-                exportacaoDTO.Conteudo = exportacaoDTO.Conteudo = WebUtility.HtmlDecode(stringBuilder.ToString());
+                exportacaoDTO.Conteudo = WebUtility.HtmlDecode(stringBuilder.ToString());
                 if (exportacaoDTO.TipoDocumento == TypeDocumentEnum.Excel)
                 {
                     pagina.Response.AddHeader("content-disposition", "attachment;filename=" + exportacaoDTO.NomeDocumento + ".xls");
